@@ -1,0 +1,11 @@
+namespace TelviRio
+{
+    using UnityEngine;
+
+    /// <summary>
+    /// Holds no fields.
+    /// </summary>
+    public class CharacterSaveData
+    {
+    }
+}
