@@ -1,5 +1,5 @@
 using UnityEngine;
-using TelviRio.Settings;
+using static TelviRio.Settings;
 
 public class ExampleGraphicsSettingController : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TelviRio.Settings;
+using static TelviRio.Settings;
 
 namespace PowerLevelWarriorTapTrainer
 {
