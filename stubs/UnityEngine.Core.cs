@@ -373,9 +373,6 @@ namespace UnityEngine
         internal static string pendingScene;
         internal static string activeScene = "";
 
-        /// <summary>Called at the end of each frame's updates (animators, sounds, timelines advance on it).</summary>
-        internal static event Action Tick;
-
         internal static long NextOrder() { return ++orderCounter; }
         internal static void Register(GameObject go) { objects.Add(go); }
 
@@ -439,7 +436,14 @@ namespace UnityEngine
             {
                 if (b.started && IsLive(b)) { Send(b, "Update"); }
             }
-            Tick?.Invoke();
+            foreach (GameObject go in SceneObjects)
+            {
+                if (!go.activeInHierarchy) { continue; }
+                foreach (Component c in go.components.ToList())
+                {
+                    if (c is IFrameTick t && !c.destroyed && (!(c is Behaviour b) || b.enabled)) { t.Tick(Time.deltaTime); }
+                }
+            }
             foreach (Behaviour b in behaviours)
             {
                 if (b.started && IsLive(b)) { Send(b, "LateUpdate"); }
