@@ -223,14 +223,14 @@ namespace PowerLevelWarriorTapTrainer
                 {
                     // Convert byte array to data
                     DataCollection cloudData = new DataCollection();
-                    // The cloud copy is written to local storage first and then reloaded; the
-                    // reloaded result is not assigned here.
+                    // The cloud copy is written to local storage first and then reloaded into
+                    // the game.
                     cloudData = GameManager.instance.dataManager.dataSystem.GamedataFromByte(savedData);
 
                     // Write data to local applications
                     GameManager.instance.dataManager.dataSystem.SaveData(cloudData);
                     // Reload from local
-                    GameManager.instance.dataManager.dataSystem.LoadData();
+                    GameManager.instance.dataManager.LoadData();
                     // Finish up
                     statusText = "Save data restored";
                 }
