@@ -299,7 +299,7 @@ namespace GameHost
             upgrades.upgrades.Add(UpgradeRow(tabs.panelUpgrades.transform, UpgradeTypes.Time, 100, 1));
             upgrades.upgrades.Add(UpgradeRow(tabs.panelUpgrades.transform, UpgradeTypes.PowerLevel, 100, 1));
             upgrades.upgrades.Add(UpgradeRow(tabs.panelUpgrades.transform, UpgradeTypes.LevelUp, 100, 1));
-            upgrades.upgrades.Add(UpgradeRow(tabs.panelUpgrades.transform, UpgradeTypes.CritChance, 5, 5));
+            upgrades.upgrades.Add(UpgradeRow(tabs.panelUpgrades.transform, UpgradeTypes.CritChance, 5, 1));
 
             tabs.panelCharacters = UI.Node("Characters Panel", shop.transform);
             UICharacterSelection characterSelection = tabs.panelCharacters.AddComponent<UICharacterSelection>();

@@ -72,7 +72,7 @@ namespace GameHost
                     int n = 1;
                     string name = rest;
                     int space = rest.LastIndexOf(' ');
-                    if (space > 0 && int.TryParse(rest.Substring(space + 1), out int index))
+                    if (UI.FindButton(rest, 1) == null && space > 0 && int.TryParse(rest.Substring(space + 1), out int index))
                     {
                         n = index;
                         name = rest.Substring(0, space);

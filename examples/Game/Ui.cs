@@ -147,9 +147,20 @@ namespace GameHost
         }
 
         #region Finding and printing what is on screen
+        /// <summary>The active UI objects, in hierarchy order.</summary>
         static IEnumerable<GameObject> Visible()
         {
-            return Engine.SceneObjects.Where(go => go.transform is RectTransform && go.activeInHierarchy);
+            return Engine.SceneObjects.Where(go => go.transform.parent == null).SelectMany(Tree)
+                .Where(go => go.transform is RectTransform && go.activeInHierarchy);
+        }
+
+        static IEnumerable<GameObject> Tree(GameObject go)
+        {
+            yield return go;
+            foreach (Transform child in go.transform)
+            {
+                foreach (GameObject below in Tree(child.gameObject)) { yield return below; }
+            }
         }
 
         public static List<ClickButton> Buttons()
