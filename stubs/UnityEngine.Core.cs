@@ -396,7 +396,7 @@ namespace UnityEngine
         /// <summary>The live objects of the scene, in creation order.</summary>
         public static IEnumerable<GameObject> SceneObjects { get { return objects.Where(o => !o.destroyed && o.inScene).ToList(); } }
 
-        /// <summary>Clears the scene, the clock, input and scene registry: a fresh start for a new run.</summary>
+        /// <summary>Clears the scene, the clock, input, the scene registry and the player settings: a fresh start, as a new run of the program.</summary>
         public static void Reset()
         {
             foreach (GameObject go in objects.ToList()) { go.destroyed = true; foreach (Component c in go.components) { c.destroyed = true; } }
@@ -410,6 +410,10 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Input.Clear();
             Application.quitRequested = false;
+            Application.targetFrameRate = -1;
+            Application.openedURLs.Clear();
+            Screen.SetResolution(Screen.currentResolution.width, Screen.currentResolution.height, true);
+            QualitySettings.SetQualityLevel(1);
         }
 
         /// <summary>Runs one frame.</summary>

@@ -1,0 +1,229 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using PowerLevelWarriorTapTrainer;
+using TelviRio;
+using UnityEngine;
+using Xunit;
+using static TelviRio.Settings;
+
+namespace Tests
+{
+    public class KitRulesTests
+    {
+        // Default costs: 10 + (long)((level - 1)^3.25 * 3.25), so 10, 13, 40, 125 for levels 1 to 4.
+        [Fact]
+        public void LevelUp_ExpPastTheCostLevelsUpAndCarriesTheRest()
+        {
+            var system = new LevelUpSystem();
+            int calls = 0;
+            system.AdjustExp(15);
+            system.Update(() => calls++);
+            Assert.Equal((2L, 5L, 13L, 1), (system.level, system.exp, system.expToLevelUp, calls));
+
+            system.AdjustExp(50);
+            system.Update(() => calls++);
+            system.Update(() => calls++);
+            Assert.Equal((4L, 2L, 125L, 3), (system.level, system.exp, system.expToLevelUp, calls));
+        }
+
+        [Fact]
+        public void LevelUp_StopsAtTheCapByExpAndBySetLevel()
+        {
+            var system = new LevelUpSystem(3, 10, 3.25f, 3.25f);
+            system.AdjustExp(10);
+            system.Update();
+            system.AdjustExp(100);
+            system.Update();
+            Assert.Equal((3L, 40L), (system.level, system.expToLevelUp));
+
+            system.AdjustExp(1);
+            system.Update();
+            Assert.Equal((3L, 0L), (system.level, system.exp));
+
+            system.SetLevel(5);
+            system.Update();
+            Assert.Equal(3L, system.level);
+        }
+
+        [Fact]
+        public void LevelUp_SetLevelRecomputesTheCostOnUpdateKeepingTheShareOfExp()
+        {
+            var system = new LevelUpSystem();
+            system.AdjustExp(5);
+            system.Update();
+            system.SetLevel(3);
+            Assert.Equal(10L, system.expToLevelUp);
+            system.Update();
+            Assert.Equal((40L, 20L), (system.expToLevelUp, system.exp));
+
+            system.SetLevel(2);
+            system.Update();
+            Assert.Equal((13L, 6L), (system.expToLevelUp, system.exp));
+        }
+
+        static StateMachine MachineInB(List<string> log)
+        {
+            var machine = new StateMachine();
+            foreach (string s in new[] { "A", "B" })
+            {
+                machine.AddState(s, () => log.Add(s + " update"),
+                    () => log.Add(s + " enter in " + machine.activeState),
+                    () => log.Add(s + " exit in " + machine.activeState));
+            }
+            machine.TargetState("A");
+            machine.TargetState("B");
+            return machine;
+        }
+
+        [Fact]
+        public void StateMachine_ChangeExitsTheOldStateThenEntersTheNew()
+        {
+            var log = new List<string>();
+            var machine = MachineInB(log);
+            machine.StateUpdate();
+            Assert.Equal(new[] { "A enter in A", "A exit in A", "B enter in B", "B update" }, log);
+            Assert.Equal(("B", "A"), (machine.activeState, machine.previousState));
+        }
+
+        [Theory]
+        [InlineData("B")]
+        [InlineData("C")]
+        public void StateMachine_TargetingTheActiveOrAnUnknownStateChangesNothing(string target)
+        {
+            var log = new List<string>();
+            var machine = MachineInB(log);
+            log.Clear();
+            machine.TargetState(target);
+            machine.StateUpdate();
+            Assert.Equal(new[] { "B update" }, log);
+            Assert.Equal(("B", "A"), (machine.activeState, machine.previousState));
+        }
+
+        [Fact]
+        public void DataSystem_CreatesAMissingFileClearingPrefs_ThenSavesAndLoadsThroughIt()
+        {
+            string path = TestSetup.FreshDataPath();
+            PlayerPrefs.SetInt("Ads", 3);
+            var first = new DataSystem { saveDataName = "Test.sav" };
+            first.Initialize();
+            Assert.True(File.Exists(Path.Combine(path, "Test.sav")));
+            Assert.False(PlayerPrefs.HasKey("Ads"));
+
+            DataCollection data = first.dataCollection;
+            data.SetLong("AP", 5);
+            data.SetLong("AP", 42);
+            data.SetString("Character", "Kid");
+            data.SetFloat("Time", 1.5f);
+            data.SetInt("Level", 7);
+            data.SetBool("Shared", true);
+            first.SaveData(data);
+            PlayerPrefs.SetInt("Ads", 4);
+
+            var second = new DataSystem { saveDataName = "Test.sav" };
+            second.Initialize();
+            DataCollection loaded = second.dataCollection;
+            Assert.Single(loaded.longData);
+            Assert.Equal((42L, "Kid", 1.5f, 7, true), (loaded.GetLong("AP"), loaded.GetString("Character"),
+                loaded.GetFloat("Time"), loaded.GetInt("Level"), loaded.GetBool("Shared")));
+            Assert.Equal(4, PlayerPrefs.GetInt("Ads"));
+        }
+
+        // PlayerPrefs looks at another folder, then back: the next read comes from the file in path.
+        static void Reopen(string path)
+        {
+            TestSetup.FreshDataPath();
+            PlayerPrefs.HasKey("");
+            Application.persistentDataPath = path;
+        }
+
+        [Fact]
+        public void Settings_FrameRateAndQualityDefaultThenComeBackFromPrefs()
+        {
+            string path = TestSetup.FreshDataPath();
+            QualitySettings.SetQualityLevel(1);
+            FrameRate.Initialize();
+            Quality.Initialize();
+            Assert.Equal((30, 1), (Application.targetFrameRate, Quality.GetLevel()));
+
+            FrameRate.TargetFPS(60);
+            Quality.SetLevel(2);
+            Assert.Equal((60, 2), (Application.targetFrameRate, QualitySettings.GetQualityLevel()));
+
+            Application.targetFrameRate = -1;
+            FrameRate.currenFrameRate = 0;
+            QualitySettings.SetQualityLevel(0);
+            Reopen(path);
+            FrameRate.Initialize();
+            Quality.Initialize();
+            Assert.Equal((60, 60, 2), (Application.targetFrameRate, FrameRate.currenFrameRate, QualitySettings.GetQualityLevel()));
+        }
+
+        [Fact]
+        public void Settings_ResolutionByWidthAndByHeightComesBackFromPrefs()
+        {
+            string path = TestSetup.FreshDataPath();
+            Screen.SetResolution(1280, 720, true);
+            Resoulution.InitializeByWidth();
+            Assert.Equal((1080, 607), (Screen.width, Screen.height));
+            Resoulution.ResizeByWidth(480);
+            Resoulution.SaveResolutionData();
+            Reopen(path);
+            Screen.SetResolution(1280, 720, true);
+            Resoulution.InitializeByWidth();
+            Assert.Equal((480, 270), (Screen.width, Screen.height));
+
+            path = TestSetup.FreshDataPath();
+            Screen.SetResolution(1080, 1920, true);
+            Resoulution.InitializeByHeight();
+            Assert.Equal((607, 1080), (Screen.width, Screen.height));
+            Resoulution.ResizeByHeight(720);
+            Resoulution.SaveResolutionData();
+            Reopen(path);
+            Resoulution.InitializeByHeight();
+            Assert.Equal((405, 720), (Screen.width, Screen.height));
+        }
+
+        [Fact]
+        public void Settings_VolumesDefaultToFullAndComeBackFromPrefs()
+        {
+            string path = TestSetup.FreshDataPath();
+            Assert.Equal((1f, 1f), (Audio.musicVolume, Audio.sfxVolume));
+            Audio.musicVolume = 0.25f;
+            Audio.sfxVolume = 0f;
+            TestSetup.FreshDataPath();
+            Assert.Equal((1f, 1f), (Audio.musicVolume, Audio.sfxVolume));
+            Application.persistentDataPath = path;
+            Assert.Equal((0.25f, 0f), (Audio.musicVolume, Audio.sfxVolume));
+        }
+
+        [Fact]
+        public void StringDataParsers_GroupThousandsWithDotsAndRoundFloats()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                Assert.Equal("999", StringDataParsers.CrunchFormat(999));
+                Assert.Equal("1.234.567", StringDataParsers.CrunchFormat(1234567));
+                Assert.Equal("10.000", StringDataParsers.FormatByThousand(10000));
+                Assert.Equal("-1.234", StringDataParsers.ParseFloatToStringFormat(-1234));
+                Assert.Equal(("08", "123"), (StringDataParsers.ParseFloat(7.6f), StringDataParsers.ParseFloat(123.4f)));
+                Assert.Equal(("2.5", "3", "0"), (StringDataParsers.FloatToString(2.54f),
+                    StringDataParsers.FloatToString(3f), StringDataParsers.FloatToString(0.04f)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void Analytics_ParseToTimeGivesHoursMinutesSecondsDroppingFractions()
+        {
+            Assert.Equal("0:00:59", Analytics.ParseToTime(59.9f));
+            Assert.Equal("1:02:05", Analytics.ParseToTime(3725.6f));
+            Assert.Equal("25:01:01", Analytics.ParseToTime(90061f));
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Shared by the test files: the engine stand-in is static, so each test starts from its own
+    /// data folder and a cleared scene.
+    /// </summary>
+    public static class TestSetup
+    {
+        /// <summary>
+        /// Creates a new temp folder, makes it Application.persistentDataPath (saves and
+        /// PlayerPrefs live there), resets the engine and returns the folder.
+        /// </summary>
+        public static string FreshDataPath()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
+            UnityEngine.Application.persistentDataPath = path;
+            UnityEngine.Engine.Reset();
+            return path;
+        }
+    }
+}
