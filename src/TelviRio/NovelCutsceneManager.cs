@@ -52,6 +52,7 @@ namespace TelviRio
         }
 
         public void ButtonSkip(){
+            UnityEngine.SceneManagement.SceneManager.LoadScene(endSceneToLoad);
         }
 
         /// <summary>
