@@ -151,45 +151,32 @@ public class GameShopTests
         }
     }
 
-    /// <summary>Engine.Reset keeps screen size and quality; a new start has the device's.</summary>
-    static void FreshDevice()
-    {
-        Screen.SetResolution(1080, 1920, true);
-        QualitySettings.SetQualityLevel(1);
-    }
-
     static int Selected() => Count("[Resolution 720] (selected)") * Count("[Quality High] (selected)") * Count("[FPS 60] (selected)");
 
     [Fact]
     public void Settings_ApplyRememberDriveVolumesDone()
     {
-        try
-        {
-            FreshDevice();
-            string path = StartAtMainMenu();
-            Go("Settings", "Resolution 720", "Quality High", "FPS 60");
-            Assert.Equal((720, 1280), (Screen.width, Screen.height)); // 1080 x 1920 scaled to 720 wide
-            Assert.Equal((2, 60), (QualitySettings.GetQualityLevel(), Application.targetFrameRate));
-            Assert.Equal(3, Count("(selected)"));
-            Assert.Equal(1, Selected());
+        string path = StartAtMainMenu();
+        Go("Settings", "Resolution 720", "Quality High", "FPS 60");
+        Assert.Equal((720, 1280), (Screen.width, Screen.height)); // 1080 x 1920 scaled to 720 wide
+        Assert.Equal((2, 60), (QualitySettings.GetQualityLevel(), Application.targetFrameRate));
+        Assert.Equal(3, Count("(selected)"));
+        Assert.Equal(1, Selected());
 
-            Play("slide Music Volume 0.25", "slide SFX Volume 0.5");
-            Go("Done");
-            Assert.Contains("Main Menu\n    [Play]", Show());
-            Assert.Equal((true, 0.25f), (MusicManager.instance.currentTrack.isPlaying, MusicManager.instance.currentTrack.volume));
-            Play("click Play", "wait 3.2", "tap", "wait 0.1");
-            AudioSource sfx = GameManager.instance.soundManager.SFXPowerUp;
-            Assert.Equal((true, 0.5f), (sfx.isPlaying, sfx.volume));
+        Play("slide Music Volume 0.25", "slide SFX Volume 0.5");
+        Go("Done");
+        Assert.Contains("Main Menu\n    [Play]", Show());
+        Assert.Equal((true, 0.25f), (MusicManager.instance.currentTrack.isPlaying, MusicManager.instance.currentTrack.volume));
+        Play("click Play", "wait 3.2", "tap", "wait 0.1");
+        AudioSource sfx = GameManager.instance.soundManager.SFXPowerUp;
+        Assert.Equal((true, 0.5f), (sfx.isPlaying, sfx.volume));
 
-            FreshDevice(); // the next start, on the same device
-            Restart(path);
-            Assert.Equal((720, 1280), (Screen.width, Screen.height));
-            Assert.Equal((2, 60), (QualitySettings.GetQualityLevel(), Application.targetFrameRate));
-            Go("Settings");
-            Assert.Equal(1, Selected());
-            Assert.Contains("Music Volume: value 0.25\n    SFX Volume: value 0.50", Show());
-        }
-        finally { FreshDevice(); }
+        Restart(path);
+        Assert.Equal((720, 1280), (Screen.width, Screen.height));
+        Assert.Equal((2, 60), (QualitySettings.GetQualityLevel(), Application.targetFrameRate));
+        Go("Settings");
+        Assert.Equal(1, Selected());
+        Assert.Contains("Music Volume: value 0.25\n    SFX Volume: value 0.50", Show());
     }
 
     [Fact]

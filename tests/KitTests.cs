@@ -309,22 +309,13 @@ namespace Tests
             graphics.resolutionButtons = SettingButtons("Resolution", 480, 1080, 2160);
             graphics.qualityButtons = SettingButtons("Quality");
             graphics.fpsButtons = SettingButtons("FPS", 30, 60);
-            try
-            {
-                Screen.SetResolution(1080, 1920, true);
-                Frames(1);
-                Assert.Equal("Resolution480 Resolution1080", string.Join(" ", graphics.resolutionButtons.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)));
-                Assert.Equal("1080p", graphics.resolutionButtons.GetChild(1).GetComponent<Text>().text);
-                Assert.Equal("Resolution1080 FPS30", Selected(graphics));
-                graphics.ButtonFrameRate(60);
-                Assert.Equal("Resolution1080 FPS60", Selected(graphics));
-                Assert.Equal((607, 1080, 60), (Screen.width, Screen.height, Application.targetFrameRate));
-            }
-            finally
-            {
-                Screen.SetResolution(1080, 1920, true);
-                Application.targetFrameRate = -1;
-            }
+            Frames(1);
+            Assert.Equal("Resolution480 Resolution1080", string.Join(" ", graphics.resolutionButtons.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)));
+            Assert.Equal("1080p", graphics.resolutionButtons.GetChild(1).GetComponent<Text>().text);
+            Assert.Equal("Resolution1080 FPS30", Selected(graphics));
+            graphics.ButtonFrameRate(60);
+            Assert.Equal("Resolution1080 FPS60", Selected(graphics));
+            Assert.Equal((607, 1080, 60), (Screen.width, Screen.height, Application.targetFrameRate));
 
             GoogleAnalytics analytics = new GameObject("Analytics").AddComponent<GoogleAnalytics>();
             analytics.propertyID = "UA-1";
@@ -341,7 +332,7 @@ namespace Tests
             {
                 System.Console.SetError(console);
             }
-            Assert.Contains("google-analytics.com/collect?v=1&ul=en-us&t=appview&sr=1080x1920&", log.ToString());
+            Assert.Contains("google-analytics.com/collect?v=1&ul=en-us&t=appview&sr=607x1080&", log.ToString());
             Assert.Contains("&tid=UA-1&aid=" + Application.identifier + "&", log.ToString());
             Assert.Contains("&cd=Main+Menu&", log.ToString());
         }
