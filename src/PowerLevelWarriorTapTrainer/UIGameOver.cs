@@ -133,7 +133,7 @@ namespace PowerLevelWarriorTapTrainer
                 powerLevelLerp = scorePowerLevel;
                 // Both values are compared as longs, so fractional differences never count as a
                 // new highscore.
-                if ((long)scorePowerLevel > (long)highscorePowerLevel)
+                if ((long)scorePowerLevel > GameManager.instance.dataManager.scoreData.highscore)
                 {
                     // This branch runs every frame after the score counter finishes; it only acts
                     // once, because the saved highscore then equals the score.
