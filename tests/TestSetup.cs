@@ -20,6 +20,7 @@ namespace Tests
             string path = Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(path);
             UnityEngine.Application.persistentDataPath = path;
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             UnityEngine.Engine.Reset();
             return path;
         }
