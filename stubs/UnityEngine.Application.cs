@@ -51,23 +51,20 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-        public int refreshRate;
     }
 
     public static class Screen
     {
-        static readonly Resolution device = new Resolution { width = 1080, height = 1920, refreshRate = 60 };
+        static readonly Resolution device = new Resolution { width = 1080, height = 1920 };
 
         public static int width { get; private set; } = device.width;
         public static int height { get; private set; } = device.height;
-        public static bool fullScreen { get; private set; } = true;
         public static Resolution currentResolution { get { return device; } }
 
         public static void SetResolution(int newWidth, int newHeight, bool fullscreen)
         {
             width = newWidth;
             height = newHeight;
-            fullScreen = fullscreen;
         }
     }
 

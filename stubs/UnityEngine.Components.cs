@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         /// <summary>The enabled camera tagged MainCamera that is active in the scene.</summary>
         public static Camera main
@@ -96,9 +95,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public bool IsTriggerSet(string name) { return triggers.Contains(name); }
@@ -122,17 +119,11 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool playOnAwake;
         [NonSerialized] bool playing;
         [NonSerialized] float playTime;
 
         public bool isPlaying { get { return playing; } }
         public float time { get { return playTime; } }
-
-        void Awake()
-        {
-            if (playOnAwake) { Play(); }
-        }
 
         public void Play()
         {

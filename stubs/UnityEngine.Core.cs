@@ -273,7 +273,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
         {
@@ -312,8 +311,6 @@ namespace UnityEngine
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
         public void Translate(Vector3 translation) { position += rotation * translation; }
 
         public void LookAt(Transform target) { LookAt(target.position); }
@@ -335,7 +332,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
@@ -352,7 +348,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
@@ -421,8 +416,7 @@ namespace UnityEngine
         {
             Time.frameCount++;
             int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 60;
-            Time.unscaledDeltaTime = 1f / rate;
-            Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
+            Time.deltaTime = 1f / rate * Time.timeScale;
             Time.time += Time.deltaTime;
 
             Physics.Step();

@@ -103,11 +103,6 @@ namespace UnityEngine
             }
         }
 
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
         public static float Distance(Vector3 a, Vector3 b)
         {
             return (a - b).magnitude;
@@ -429,7 +424,6 @@ namespace UnityEngine
 
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
@@ -459,106 +453,10 @@ namespace UnityEngine
         }
     }
 
-    [Serializable]
-    public struct GradientColorKey
-    {
-        public Color color;
-        public float time;
-
-        public GradientColorKey(Color col, float time)
-        {
-            color = col;
-            this.time = time;
-        }
-    }
-
-    [Serializable]
-    public struct GradientAlphaKey
-    {
-        public float alpha;
-        public float time;
-
-        public GradientAlphaKey(float alpha, float time)
-        {
-            this.alpha = alpha;
-            this.time = time;
-        }
-    }
-
-    // Blend-mode gradient; a new one is opaque white from 0 to 1, as in Unity.
+    /// <summary>A colour gradient: the project only passes it on.</summary>
     [Serializable]
     public class Gradient
     {
-        private GradientColorKey[] colorKeyArray =
-        {
-            new GradientColorKey(Color.white, 0f),
-            new GradientColorKey(Color.white, 1f)
-        };
-        private GradientAlphaKey[] alphaKeyArray =
-        {
-            new GradientAlphaKey(1f, 0f),
-            new GradientAlphaKey(1f, 1f)
-        };
-
-        public GradientColorKey[] colorKeys
-        {
-            get { return (GradientColorKey[])colorKeyArray.Clone(); }
-            set { colorKeyArray = SortedCopy(value, k => k.time); }
-        }
-
-        public GradientAlphaKey[] alphaKeys
-        {
-            get { return (GradientAlphaKey[])alphaKeyArray.Clone(); }
-            set { alphaKeyArray = SortedCopy(value, k => k.time); }
-        }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
-        }
-
-        public Color Evaluate(float time)
-        {
-            Color c = Color.white;
-            if (colorKeyArray.Length > 0)
-            {
-                c = Sample(colorKeyArray, time, k => k.time, k => k.color, Color.Lerp);
-            }
-            float alpha = 1f;
-            if (alphaKeyArray.Length > 0)
-            {
-                alpha = Sample(alphaKeyArray, time, k => k.time, k => k.alpha, Mathf.Lerp);
-            }
-            return new Color(c.r, c.g, c.b, alpha);
-        }
-
-        private static T[] SortedCopy<T>(T[] keys, Func<T, float> timeOf)
-        {
-            T[] copy = keys == null ? new T[0] : (T[])keys.Clone();
-            Array.Sort(copy, (p, q) => timeOf(p).CompareTo(timeOf(q)));
-            return copy;
-        }
-
-        private static V Sample<K, V>(K[] keys, float time, Func<K, float> timeOf, Func<K, V> valueOf, Func<V, V, float, V> lerp)
-        {
-            if (time <= timeOf(keys[0]))
-            {
-                return valueOf(keys[0]);
-            }
-            for (int i = 1; i < keys.Length; i++)
-            {
-                float t1 = timeOf(keys[i]);
-                if (time <= t1)
-                {
-                    float t0 = timeOf(keys[i - 1]);
-                    float span = t1 - t0;
-                    float f = span > 0f ? (time - t0) / span : 1f;
-                    return lerp(valueOf(keys[i - 1]), valueOf(keys[i]), f);
-                }
-            }
-            return valueOf(keys[keys.Length - 1]);
-        }
     }
 
     public static class Mathf
@@ -570,7 +468,6 @@ namespace UnityEngine
         public static readonly float Epsilon = float.Epsilon;
 
         public static float Abs(float f) { return Math.Abs(f); }
-        public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
@@ -607,11 +504,6 @@ namespace UnityEngine
         public static float LerpUnclamped(float a, float b, float t)
         {
             return a + (b - a) * t;
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
         }
     }
 
