@@ -364,7 +364,7 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> messageCache = new Dictionary<(Type, string, int), MethodInfo>();
         internal static string pendingScene;
         internal static string activeScene = "";
 
@@ -470,44 +470,27 @@ namespace UnityEngine
             return list;
         }
 
-        internal static void Send(Object target, string message)
+        /// <summary>Calls the message method (any access) that takes these arguments, if the target has one.</summary>
+        internal static void Send(Object target, string message, params object[] args)
         {
             Type type = target.GetType();
-            if (!messageCache.TryGetValue((type, message), out MethodInfo method))
+            if (!messageCache.TryGetValue((type, message, args.Length), out MethodInfo method))
             {
                 for (Type t = type; t != null && method == null; t = t.BaseType)
                 {
-                    method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                    method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(m => m.Name == message && m.GetParameters().Length == args.Length);
                 }
-                messageCache[(type, message)] = method;
+                messageCache[(type, message, args.Length)] = method;
             }
             if (method == null) { return; }
             try
             {
-                method.Invoke(target, null);
+                method.Invoke(target, args.Length == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {
                 // As in the engine, an exception in a message is logged and the frame goes on.
-                Debug.LogError(e.InnerException);
-            }
-        }
-
-        internal static void Send(Object target, string message, object argument)
-        {
-            MethodInfo method = null;
-            for (Type t = target.GetType(); t != null && method == null; t = t.BaseType)
-            {
-                method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == message && m.GetParameters().Length == 1);
-            }
-            if (method == null) { return; }
-            try
-            {
-                method.Invoke(target, new[] { argument });
-            }
-            catch (TargetInvocationException e)
-            {
                 Debug.LogError(e.InnerException);
             }
         }

@@ -114,19 +114,20 @@ namespace GameHost
 
         public static GameObject Button(string name, Transform parent, Object target, string method, Object argument)
         {
-            GameObject go = Button(name, parent, target, method);
-            PersistentCall call = go.GetComponent<ClickButton>().onClick[0];
-            call.hasArgument = true;
-            call.objectArgument = argument;
-            return go;
+            return Button(name, parent, target, method, call => call.objectArgument = argument);
         }
 
         public static GameObject Button(string name, Transform parent, Object target, string method, float argument)
         {
+            return Button(name, parent, target, method, call => call.floatArgument = argument);
+        }
+
+        static GameObject Button(string name, Transform parent, Object target, string method, Action<PersistentCall> setArgument)
+        {
             GameObject go = Button(name, parent, target, method);
             PersistentCall call = go.GetComponent<ClickButton>().onClick[0];
             call.hasArgument = true;
-            call.floatArgument = argument;
+            setArgument(call);
             return go;
         }
 
