@@ -38,8 +38,9 @@ public class Gfx : MonoBehaviour
                 {
                     TrailRenderer trail = effect.GetComponent<TrailRenderer>();
                     trail.startColor = newColor;
-                    newColor.a = 0;
-                    trail.endColor = newColor;
+                    Color endColor = newColor;
+                    endColor.a = 0;
+                    trail.endColor = endColor;
                 }
                 else if (effect.GetComponent<Renderer>())
                 {

@@ -107,9 +107,9 @@ namespace GooglePlayGames
     }
 
     /// <summary>
-    /// Saves by name, kept for the run. Opening gives open metadata for the name (a new name has no data
-    /// until committed); a commit or read needs open metadata and a commit closes it; the chooser lists
-    /// committed saves in the order they were first written.
+    /// Saves by name, kept for the run; each request is answered on the next frame. Opening gives open
+    /// metadata for the name (a new name has no data until committed); a commit or read needs open
+    /// metadata and a commit closes it; the chooser lists committed saves in the order they were first written.
     /// </summary>
     internal sealed class SavedGameStore : ISavedGameClient
     {
@@ -154,7 +154,8 @@ namespace GooglePlayGames
             SavedGameRequestStatus status = Check();
             if (status == SavedGameRequestStatus.Success && string.IsNullOrEmpty(filename)) { status = SavedGameRequestStatus.BadInputError; }
             PlayGamesPlatform.Log("open " + filename + ": " + status);
-            callback(status, status == SavedGameRequestStatus.Success ? new Metadata { Filename = filename, IsOpen = true, Store = this } : null);
+            ISavedGameMetadata opened = status == SavedGameRequestStatus.Success ? new Metadata { Filename = filename, IsOpen = true, Store = this } : null;
+            Engine.NextFrame(() => callback(status, opened));
         }
 
         public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
@@ -165,14 +166,15 @@ namespace GooglePlayGames
             if (status == SavedGameRequestStatus.Success && (open == null || updatedBinaryData == null)) { status = SavedGameRequestStatus.BadInputError; }
             if (status != SavedGameRequestStatus.Success)
             {
-                callback(status, null);
+                Engine.NextFrame(() => callback(status, null));
                 return;
             }
             if (!saves.ContainsKey(open.Filename)) { order.Add(open.Filename); }
             saves[open.Filename] = (byte[])updatedBinaryData.Clone();
             open.IsOpen = false;
             PlayGamesPlatform.Log("committed " + updatedBinaryData.Length + " bytes to " + open.Filename);
-            callback(status, new Metadata { Filename = open.Filename, Store = this });
+            ISavedGameMetadata committed = new Metadata { Filename = open.Filename, Store = this };
+            Engine.NextFrame(() => callback(status, committed));
         }
 
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
@@ -182,11 +184,11 @@ namespace GooglePlayGames
             if (status == SavedGameRequestStatus.Success && open == null) { status = SavedGameRequestStatus.BadInputError; }
             if (status != SavedGameRequestStatus.Success)
             {
-                completedCallback(status, null);
+                Engine.NextFrame(() => completedCallback(status, null));
                 return;
             }
-            byte[] data;
-            completedCallback(status, saves.TryGetValue(open.Filename, out data) ? (byte[])data.Clone() : new byte[0]);
+            byte[] data = saves.TryGetValue(open.Filename, out byte[] saved) ? (byte[])saved.Clone() : new byte[0];
+            Engine.NextFrame(() => completedCallback(status, data));
         }
 
         /// <summary>The player's choice is the first save listed; with none to list, the chooser is closed.</summary>
@@ -194,10 +196,14 @@ namespace GooglePlayGames
             Action<SelectUIStatus, ISavedGameMetadata> callback)
         {
             SavedGameRequestStatus status = Check();
-            if (status == SavedGameRequestStatus.AuthenticationError) { callback(SelectUIStatus.AuthenticationError, null); }
-            else if (status != SavedGameRequestStatus.Success) { callback(SelectUIStatus.InternalError, null); }
-            else if (order.Count == 0 || maxDisplayedSavedGames == 0) { callback(SelectUIStatus.UserClosedUI, null); }
-            else { callback(SelectUIStatus.SavedGameSelected, new Metadata { Filename = order[0], Store = this }); }
+            if (status == SavedGameRequestStatus.AuthenticationError) { Engine.NextFrame(() => callback(SelectUIStatus.AuthenticationError, null)); }
+            else if (status != SavedGameRequestStatus.Success) { Engine.NextFrame(() => callback(SelectUIStatus.InternalError, null)); }
+            else if (order.Count == 0 || maxDisplayedSavedGames == 0) { Engine.NextFrame(() => callback(SelectUIStatus.UserClosedUI, null)); }
+            else
+            {
+                ISavedGameMetadata chosen = new Metadata { Filename = order[0], Store = this };
+                Engine.NextFrame(() => callback(SelectUIStatus.SavedGameSelected, chosen));
+            }
         }
     }
 }

@@ -364,12 +364,16 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        static readonly List<Action> nextFrame = new List<Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> messageCache = new Dictionary<(Type, string, int), MethodInfo>();
         internal static string pendingScene;
         internal static string activeScene = "";
 
         internal static long NextOrder() { return ++orderCounter; }
         internal static void Register(GameObject go) { objects.Add(go); }
+
+        /// <summary>Runs the action at the start of the next frame, as a platform's answer arrives.</summary>
+        internal static void NextFrame(Action action) { nextFrame.Add(action); }
 
         #region Host API
         /// <summary>Registers a scene's builder under its name, as a build's scene list does.</summary>
@@ -397,6 +401,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToList()) { go.destroyed = true; foreach (Component c in go.components) { c.destroyed = true; } }
             objects.Clear();
             pendingDestroys.Clear();
+            nextFrame.Clear();
             scenes.Clear();
             pendingScene = null;
             activeScene = "";
@@ -419,6 +424,9 @@ namespace UnityEngine
             Time.deltaTime = 1f / rate * Time.timeScale;
             Time.time += Time.deltaTime;
 
+            List<Action> answers = nextFrame.ToList();
+            nextFrame.Clear();
+            foreach (Action answer in answers) { answer(); }
             Physics.Step();
 
             List<Behaviour> behaviours = LiveBehaviours();

@@ -81,6 +81,7 @@ public class GameFlowTests
         Assert.IsType<PlayGamesPlatform>(Social.Active);
         Assert.Equal((30, 1080, 1920), (Application.targetFrameRate, Screen.width, Screen.height)); // none saved: 30 FPS, widest option
 
+        Assert.Equal("Usage: wait SECONDS\n", Play("wait x")); // a mistyped number answers, the game goes on
         string consent = Play("wait 3", "show");
         Assert.EndsWith("Buttons: I Agree, Privacy Policy, Quit\n", consent);
         Play("click Privacy Policy", "click Quit");

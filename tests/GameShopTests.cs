@@ -233,14 +233,19 @@ public class GameShopTests
         Go("Upgrades");
         Buy("Time"); // AP 7, time 1, saved
         GooglePlay.SaveToCloud();
+        Play("wait 0.1"); // the cloud answers on following frames
+        Assert.Equal("Game data transfered to cloud.", GooglePlay.statusText);
 
         Buy("Power Level"); // AP 6, power level 1, saved
         GooglePlay.LoadFromCloud();
+        Play("wait 0.1");
+        Assert.Equal("Save data restored", GooglePlay.statusText);
         Assert.Equal((7, 0, 1), (AP, Data.playerData.powerLevel, Data.playerData.time));
         Go("Close");
         Assert.Contains("AP: \"7\"", Show());
 
         GooglePlay.ShowCloudSavedGames(); // the chooser picks a save; the game ignores the pick
+        Play("wait 0.1");
         Assert.Equal(7, AP);
 
         Go("Upgrades");

@@ -282,6 +282,7 @@ namespace Tests
 
             Sfx sound = Engine.Prefab("Boom", go => go.AddComponent<Sfx>().GetComponent<AudioSource>().clip = new AudioClip("boom", 0.2f)).GetComponent<Sfx>();
             Gfx spark = Engine.Prefab("Spark", go => go.AddComponent<Gfx>().lifetime = 0.2f).GetComponent<Gfx>();
+            Engine.Prefab("Trail", go => spark.effectsToColor.Add(go.AddComponent<TrailRenderer>().transform)).transform.SetParent(spark.transform);
             spark.effectsToColor.Add(spark.gameObject.AddComponent<MeshRenderer>().transform);
             Sfx.TriggerSfx(sound, Vector3.one, 0.5f);
             Gfx.TriggerGfx(spark, Vector3.up, Vector3.right, Color.red);
@@ -289,7 +290,9 @@ namespace Tests
             GameObject boom = Engine.SceneObjects.Single(go => go.name == "Boom(Clone)");
             GameObject flash = Engine.SceneObjects.Single(go => go.name == "Spark(Clone)");
             Assert.True(boom.GetComponent<AudioSource>().isPlaying && boom.GetComponent<AudioSource>().volume == 0.5f);
-            Assert.Equal((Vector3.up, Color.red), (flash.transform.position, flash.GetComponent<Renderer>().material.color));
+            TrailRenderer trail = Engine.SceneObjects.Single(go => go.name == "Trail").GetComponent<TrailRenderer>();
+            Assert.Equal((Vector3.up, Color.red), (flash.transform.position, flash.GetComponent<MeshRenderer>().material.color));
+            Assert.Equal((Color.red, new Color(1f, 0f, 0f, 0f)), (trail.startColor, trail.endColor));
             Frames(20);
             Assert.False(boom || flash);
         }

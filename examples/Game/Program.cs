@@ -60,12 +60,13 @@ namespace GameHost
             switch (words[0])
             {
                 case "wait":
-                    Wait(float.Parse(rest, CultureInfo.InvariantCulture));
+                    if (!Number(rest, out float seconds)) { return "Usage: wait SECONDS\n"; }
+                    Wait(seconds);
                     return "";
                 case "tap":
-                    Input.Press(words.Length >= 3
-                        ? new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture))
-                        : new Vector2(Screen.width / 2f, Screen.height / 2f));
+                    Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                    if (words.Length >= 3 && !(Number(words[1], out at.x) && Number(words[2], out at.y))) { return "Usage: tap [X Y]\n"; }
+                    Input.Press(at);
                     Engine.Frame();
                     return "";
                 case "click":
@@ -86,7 +87,8 @@ namespace GameHost
                     int last = rest.LastIndexOf(' ');
                     Slider slider = last > 0 ? UI.FindSlider(rest.Substring(0, last)) : null;
                     if (slider == null) { return "No slider \"" + rest + "\" on screen.\n"; }
-                    slider.value = float.Parse(rest.Substring(last + 1), CultureInfo.InvariantCulture);
+                    if (!Number(rest.Substring(last + 1), out float value)) { return "Usage: slide NAME VALUE\n"; }
+                    slider.value = value;
                     foreach (PersistentCall call in slider.GetComponent<SliderEvents>().onValueChanged) { call.Invoke(); }
                     Engine.Frame();
                     return "";
@@ -98,6 +100,12 @@ namespace GameHost
                 default:
                     return "Unknown command: " + words[0] + "\n";
             }
+        }
+
+        /// <summary>Reads a number as the commands write it, with a point for decimals.</summary>
+        static bool Number(string text, out float value)
+        {
+            return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
         }
     }
 }
