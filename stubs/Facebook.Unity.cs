@@ -31,16 +31,12 @@ namespace Facebook.Unity
             AppActivations++;
         }
 
-        /// <summary>Signs the player in with exactly the asked permissions, which the result's token and CurrentAccessToken hold.</summary>
+        /// <summary>Signs the player in with exactly the asked permissions, which CurrentAccessToken holds.</summary>
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, Action<ILoginResult> callback)
         {
             Result result = new Result();
             if (!IsInitialized) { result.Error = NotInitialized; }
-            else
-            {
-                AccessToken.CurrentAccessToken = new AccessToken(Environment.UserName, permissions ?? Enumerable.Empty<string>());
-                result.AccessToken = AccessToken.CurrentAccessToken;
-            }
+            else { AccessToken.CurrentAccessToken = new AccessToken(Environment.UserName, permissions ?? Enumerable.Empty<string>()); }
             callback?.Invoke(result);
         }
 
@@ -76,7 +72,6 @@ namespace Facebook.Unity
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IShareResult : IResult
@@ -89,6 +84,5 @@ namespace Facebook.Unity
         public bool Cancelled { get; set; }
         public string Error { get; set; }
         public string PostId { get; set; }
-        public AccessToken AccessToken { get; set; }
     }
 }

@@ -252,7 +252,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
     public interface ISavedGameMetadata
     {
-        string Filename { get; }
     }
 
     /// <summary>Changes to a save's metadata made with a commit; the project builds it empty, which changes nothing.</summary>

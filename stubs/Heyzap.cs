@@ -11,14 +11,12 @@ namespace Heyzap
 
         public static bool IsStarted { get; private set; }
         public static string PublisherId { get; private set; }
-        public static int StartFlags { get; private set; }
         /// <summary>Null until SetGdprConsent is called.</summary>
         public static bool? GdprConsent { get; private set; }
 
         public static void Start(string publisherId, int flags)
         {
             PublisherId = publisherId;
-            StartFlags = flags;
             IsStarted = true;
         }
 

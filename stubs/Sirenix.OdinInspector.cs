@@ -1,4 +1,4 @@
-// Stand-in for Sirenix Odin Inspector's attributes: inspector-only markers that keep their arguments and change nothing at run time.
+// Stand-in for Sirenix Odin Inspector's attributes: inspector-only markers that change nothing at run time.
 using System;
 
 namespace Sirenix.OdinInspector
@@ -7,47 +7,30 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class FoldoutGroupAttribute : Attribute
     {
-        public readonly string GroupName;
-        public readonly bool Expanded;
-
-        public FoldoutGroupAttribute(string groupName) : this(groupName, true) { }
-        public FoldoutGroupAttribute(string groupName, bool expanded) { GroupName = groupName; Expanded = expanded; }
+        public FoldoutGroupAttribute(string groupName) { }
+        public FoldoutGroupAttribute(string groupName, bool expanded) { }
     }
 
     /// <summary>A heading above a member. Written both as [Title] and as [TitleAttribute], which C# resolves to this one class.</summary>
     [AttributeUsage(AttributeTargets.All)]
     public class TitleAttribute : Attribute
     {
-        public readonly string Title;
-        public readonly string Subtitle;
-
-        public TitleAttribute(string title) : this(title, null) { }
-        public TitleAttribute(string title, string subtitle) { Title = title; Subtitle = subtitle; }
+        public TitleAttribute(string title) { }
+        public TitleAttribute(string title, string subtitle) { }
     }
 
     /// <summary>Groups the members that follow under a heading.</summary>
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class TitleGroupAttribute : Attribute
     {
-        public readonly string Title;
-
-        public TitleGroupAttribute(string title) { Title = title; }
+        public TitleGroupAttribute(string title) { }
     }
 
     /// <summary>Draws members of one group inside a box, with or without its label.</summary>
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class BoxGroupAttribute : Attribute
     {
-        public readonly string GroupName;
-        public readonly bool ShowLabel;
-        public readonly bool CenterLabel;
-
-        public BoxGroupAttribute(string group, bool showLabel = true, bool centerLabel = false)
-        {
-            GroupName = group;
-            ShowLabel = showLabel;
-            CenterLabel = centerLabel;
-        }
+        public BoxGroupAttribute(string group, bool showLabel = true, bool centerLabel = false) { }
     }
 
     /// <summary>Draws an enum field as a row of buttons.</summary>

@@ -76,9 +76,7 @@ namespace UnityEngine
 
         public static int GetQualityLevel() { return level; }
 
-        public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+        public static void SetQualityLevel(int index)
         {
             level = Mathf.Clamp(index, 0, names.Length - 1);
         }
@@ -139,7 +137,7 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        static void Save()
         {
             File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + p.Value));
         }
@@ -154,21 +152,17 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Set(key, "i" + value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, "f" + value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, "s" + value); }
 
         static string Get(string key, char kind)
         {
             return Values.TryGetValue(key, out string v) && v.Length > 0 && v[0] == kind ? v.Substring(1) : null;
         }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
-        public static string GetString(string key) { return Get(key, 's') ?? ""; }
+        public static int GetInt(string key) { string v = Get(key, 'i'); return v == null ? 0 : int.Parse(v, CultureInfo.InvariantCulture); }
+        public static float GetFloat(string key) { string v = Get(key, 'f'); return v == null ? 0f : float.Parse(v, CultureInfo.InvariantCulture); }
     }
 
-    public enum KeyCode { None, Space, Return, Escape }
+    public enum KeyCode { Space }
 
     /// <summary>What the current frame sees of the player; a host sets it before the frame runs.</summary>
     public static class Input
@@ -215,11 +209,8 @@ namespace UnityEngine
     /// <summary>A web request. There is no network here: it sends nothing and logs the address it would request.</summary>
     public class WWW
     {
-        public string url { get; private set; }
-
         public WWW(string url)
         {
-            this.url = url;
             Debug.Log("WWW request (not sent, no network): " + url);
         }
 

@@ -63,7 +63,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, WorldSpace }
 
     public class Canvas : Behaviour
     {
@@ -81,7 +81,6 @@ namespace UnityEngine
     public class Animator : Behaviour, IFrameTick
     {
         public float clipLength = 1f;
-        public float speed = 1f;
         float stateTime;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         readonly HashSet<string> triggers = new HashSet<string>();
@@ -91,13 +90,11 @@ namespace UnityEngine
             return new AnimatorStateInfo { normalizedTime = clipLength > 0f ? stateTime / clipLength : 1f };
         }
 
-        void IFrameTick.Tick(float deltaTime) { stateTime += deltaTime * speed; }
+        void IFrameTick.Tick(float deltaTime) { stateTime += deltaTime; }
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetTrigger(string name) { triggers.Add(name); }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public bool IsTriggerSet(string name) { return triggers.Contains(name); }
     }
 
@@ -159,35 +156,20 @@ namespace UnityEngine
         public Vector2 mainTextureOffset = Vector2.zero;
 
         public Material(string name) { this.name = name; }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-            mainTextureScale = source.mainTextureScale;
-            mainTextureOffset = source.mainTextureOffset;
-        }
     }
 
     public class Renderer : Component
     {
-        public Material sharedMaterial;
-        public bool enabled = true;
         [NonSerialized] Material instance;
 
-        /// <summary>The renderer's own copy of its material, made on first use.</summary>
+        /// <summary>The renderer's own material, made on first use.</summary>
         public Material material
         {
             get
             {
-                if (instance == null)
-                {
-                    instance = sharedMaterial != null ? new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" } : new Material("Default-Material (Instance)");
-                    sharedMaterial = instance;
-                }
+                if (instance == null) { instance = new Material("Default-Material (Instance)"); }
                 return instance;
             }
-            set { instance = value; sharedMaterial = value; }
         }
     }
 
@@ -207,7 +189,7 @@ namespace UnityEngine
     }
 
     /// <summary>The values a particle system is set up with; its modules write through to it.</summary>
-    public class ParticleSystem : Component, IFrameTick
+    public class ParticleSystem : Component
     {
         public struct MinMaxGradient
         {
@@ -226,7 +208,7 @@ namespace UnityEngine
             readonly ParticleSystem system;
             internal MainModule(ParticleSystem system) { this.system = system; }
             public MinMaxGradient startColor { get { return system.startColorValue; } set { system.startColorValue = value; } }
-            public float duration { get { return system.durationValue; } set { system.durationValue = value; } }
+            public float duration { get { return system.durationValue; } }
         }
 
         public struct EmissionModule
@@ -240,14 +222,14 @@ namespace UnityEngine
         {
             readonly ParticleSystem system;
             internal ShapeModule(ParticleSystem system) { this.system = system; }
-            public SkinnedMeshRenderer skinnedMeshRenderer { get { return system.shapeSkinnedMeshRenderer; } set { system.shapeSkinnedMeshRenderer = value; } }
+            public SkinnedMeshRenderer skinnedMeshRenderer { set { system.shapeSkinnedMeshRenderer = value; } }
         }
 
         public struct ColorOverLifetimeModule
         {
             readonly ParticleSystem system;
             internal ColorOverLifetimeModule(ParticleSystem system) { this.system = system; }
-            public MinMaxGradient color { get { return system.colorOverLifetimeValue; } set { system.colorOverLifetimeValue = value; } }
+            public MinMaxGradient color { set { system.colorOverLifetimeValue = value; } }
         }
 
         public MinMaxGradient startColorValue = new MinMaxGradient(Color.white);
@@ -255,22 +237,13 @@ namespace UnityEngine
         public bool emissionEnabled = true;
         public SkinnedMeshRenderer shapeSkinnedMeshRenderer;
         public MinMaxGradient colorOverLifetimeValue = new MinMaxGradient(Color.white);
-        [NonSerialized] bool playing;
-        [NonSerialized] float playTime;
 
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
         public ColorOverLifetimeModule colorOverLifetime { get { return new ColorOverLifetimeModule(this); } }
-        public bool isPlaying { get { return playing; } }
 
-        public void Play() { playing = true; playTime = 0f; }
-        public void Stop() { playing = false; }
-
-        void IFrameTick.Tick(float deltaTime)
-        {
-            if (playing && (playTime += deltaTime) >= durationValue) { playing = false; }
-        }
+        public void Play() { }
     }
     #endregion
 
@@ -280,7 +253,6 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 point;
         public Vector3 normal;
-        public float distance;
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
@@ -354,7 +326,7 @@ namespace UnityEngine
                 best = t;
                 found = true;
                 Vector3 point = origin + dir * t;
-                hitInfo = new RaycastHit { collider = c, point = point, normal = (point - c.center).normalized, distance = t };
+                hitInfo = new RaycastHit { collider = c, point = point, normal = (point - c.center).normalized };
             }
             return found;
         }
@@ -420,11 +392,6 @@ namespace UnityEngine.Playables
         {
             playState = PlayState.Playing;
             time = 0.0;
-        }
-
-        public void Stop()
-        {
-            playState = PlayState.Paused;
         }
 
         void IFrameTick.Tick(float deltaTime)

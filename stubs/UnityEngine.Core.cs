@@ -11,7 +11,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
@@ -42,22 +42,12 @@ namespace UnityEngine
         #region Instantiate and Destroy
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Engine.Copy(original, null, false, Vector3.zero, Quaternion.identity);
+            return (T)Engine.Copy(original, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Engine.Copy(original, parent, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Engine.Copy(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Engine.Copy(original, parent, true, position, rotation);
+            return (T)Engine.Copy(original, parent);
         }
 
         public static void Destroy(Object obj)
@@ -83,11 +73,6 @@ namespace UnityEngine
         #endregion
     }
 
-    /// <summary>An asset that lives outside the scene: a clip, a material, a profile.</summary>
-    public class ScriptableObject : Object
-    {
-    }
-
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -97,9 +82,6 @@ namespace UnityEngine
         internal readonly long order;
 
         public string tag = "Untagged";
-        public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -175,18 +157,6 @@ namespace UnityEngine
         }
 
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            if (found != null) { return found; }
-            foreach (Transform child in transform)
-            {
-                found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) { return found; }
-            }
-            return default(T);
-        }
     }
 
     public class Component : Object
@@ -196,14 +166,10 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return owner; } internal set { owner = value; } }
         public Transform transform { get { return owner.transform; } }
-        public override string name { get { return owner != null ? owner.name : base.name; } set { owner.name = value; } }
+        public override string name { get { return owner != null ? owner.name : base.name; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public bool CompareTag(string value) { return owner.tag == value; }
     }
 
     public class Behaviour : Component
@@ -228,7 +194,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -240,7 +205,7 @@ namespace UnityEngine
         [SerializeField] Vector3 m_LocalScale = Vector3.one;
 
         #region Hierarchy
-        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
+        public Transform parent { get { return parentTransform; } }
         public Transform root { get { Transform t = this; while (t.parentTransform != null) { t = t.parentTransform; } return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
@@ -296,11 +261,7 @@ namespace UnityEngine
             set { m_LocalPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
-        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
@@ -312,8 +273,6 @@ namespace UnityEngine
         }
 
         public void Translate(Vector3 translation) { position += rotation * translation; }
-
-        public void LookAt(Transform target) { LookAt(target.position); }
 
         public void LookAt(Vector3 worldPosition)
         {
@@ -335,13 +294,12 @@ namespace UnityEngine
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class Gizmos
     {
-        public static Color color { get; set; }
+        public static Color color { set { } }
         public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
@@ -618,7 +576,7 @@ namespace UnityEngine
         #endregion
 
         #region Instantiate
-        internal static Object Copy(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Copy(Object original, Transform parent)
         {
             if (!original) { throw new ArgumentException("The Object you want to instantiate is null."); }
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
@@ -642,11 +600,6 @@ namespace UnityEngine
                 t.parentTransform = parent;
                 parent.children.Add(t);
             }
-            if (placed)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
             Refresh(copy);
             return map[original];
         }
@@ -656,7 +609,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name);
             copy.activeSelfValue = source.activeSelfValue;
             copy.tag = source.tag;
-            copy.layer = source.layer;
             map[source] = copy;
             if (source.transform is RectTransform) { SwapTransform(copy, new RectTransform()); }
             map[source.transform] = copy.transform;

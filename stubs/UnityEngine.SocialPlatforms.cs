@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Social API: Social forwards to the active platform (the Play Games stand-in sets it); with none active, every call fails.
+// Stand-in for UnityEngine's Social API: Social forwards to the active platform (the Play Games stand-in sets it); with none active, a score report fails.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public static ISocialPlatform Active { get; set; }
 
-        public static ILocalUser localUser { get { return Active != null ? Active.localUser : NoPlatformUser.Instance; } }
+        public static ILocalUser localUser { get { return Active.localUser; } }
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
@@ -32,21 +32,7 @@ namespace UnityEngine.SocialPlatforms
 
     public interface ILocalUser
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
-    }
-
-    /// <summary>The user Social answers with while no platform is active: signing in fails.</summary>
-    internal sealed class NoPlatformUser : ILocalUser
-    {
-        public static readonly NoPlatformUser Instance = new NoPlatformUser();
-
-        public bool authenticated { get { return false; } }
-
-        public void Authenticate(Action<bool> callback)
-        {
-            callback?.Invoke(false);
-        }
     }
 }
 

@@ -27,6 +27,5 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
-        public RectTransform content;
     }
 }

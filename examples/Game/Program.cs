@@ -14,7 +14,7 @@ namespace GameHost
     {
         public static int Main(string[] args)
         {
-            string saveDir = Environment.GetEnvironmentVariable("PLW_SAVE_DIR");
+            string saveDir = null;
             for (int i = 0; i + 1 < args.Length; i++)
             {
                 if (args[i] == "--save-dir") { saveDir = args[i + 1]; }

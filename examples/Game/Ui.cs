@@ -21,7 +21,6 @@ namespace GameHost
         public string methodName;
         public bool hasArgument;
         public Object objectArgument;
-        public string stringArgument;
         public float floatArgument;
 
         public void Invoke()
@@ -34,11 +33,7 @@ namespace GameHost
                 Type type = method.GetParameters()[0].ParameterType;
                 if (typeof(Object).IsAssignableFrom(type))
                 {
-                    args = new object[] { objectArgument is GameObject go && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : objectArgument };
-                }
-                else if (type == typeof(string))
-                {
-                    args = new object[] { stringArgument };
+                    args = new object[] { objectArgument };
                 }
                 else
                 {
@@ -90,11 +85,6 @@ namespace GameHost
             Text t = Node(name, parent).AddComponent<Text>();
             t.text = text;
             return t;
-        }
-
-        public static TextMeshProUGUI Tmp(string name, Transform parent)
-        {
-            return Node(name, parent).AddComponent<TextMeshProUGUI>();
         }
 
         public static Image Image(string name, Transform parent, float fill = 1f)

@@ -18,8 +18,8 @@ namespace KitExample
 
         public static void Main()
         {
-            // The kit logs a line every frame ("Ground Checking"): only warnings and errors are shown.
-            Console.SetError(new WarningsAndErrors());
+            // The kit logs a line every frame ("Ground Checking"): only errors are shown.
+            Console.SetError(new ErrorsOnly());
             Engine.RegisterScene("Intro", BuildIntro);
             Engine.RegisterScene("Battle", BuildBattle);
             UnityEngine.SceneManagement.SceneManager.LoadScene("Intro");
@@ -170,8 +170,8 @@ namespace KitExample
         }
     }
 
-    /// <summary>Passes the engine's warnings and errors on to standard error, not the kit's per-frame log lines.</summary>
-    class WarningsAndErrors : System.IO.TextWriter
+    /// <summary>Passes the engine's errors on to standard error, not the kit's per-frame log lines.</summary>
+    class ErrorsOnly : System.IO.TextWriter
     {
         readonly System.IO.TextWriter output = Console.Error;
 
@@ -179,7 +179,7 @@ namespace KitExample
 
         public override void WriteLine(string value)
         {
-            if (value != null && (value.StartsWith("Error: ") || value.StartsWith("Warning: ")))
+            if (value != null && value.StartsWith("Error: "))
             {
                 output.WriteLine(value);
             }
