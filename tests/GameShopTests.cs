@@ -162,6 +162,7 @@ public class GameShopTests
         Assert.Equal((2, 60), (QualitySettings.GetQualityLevel(), Application.targetFrameRate));
         Assert.Equal(3, Count("(selected)"));
         Assert.Equal(1, Selected());
+        Assert.Contains("Music Volume: value 1.00\n    SFX Volume: value 1.00", Show()); // nothing saved: full volume
 
         Play("slide Music Volume 0.25", "slide SFX Volume 0.5");
         Go("Done");
@@ -195,8 +196,10 @@ public class GameShopTests
         // The ad was used up: the list is rebuilt empty and the next ad fetched.
         Assert.Equal((0, true), (Count("Watch Video"), AdsController.isRewardVideoReady));
 
-        Restart(path);
+        Restart(path); // a second run's menu finds no ad and fetches one; the list shows it when rebuilt after a round
         Assert.Contains("AP: \"301\"", Show());
+        PlayRound(0); // the pool: 301
+        Go("OK");
         Assert.Equal("Reward Videos | Reward Video(Clone) | Reward: +300 | [Watch Video]", Row("Reward Video(Clone)"));
     }
 

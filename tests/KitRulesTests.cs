@@ -5,7 +5,6 @@ using PowerLevelWarriorTapTrainer;
 using TelviRio;
 using UnityEngine;
 using Xunit;
-using static TelviRio.Settings;
 
 namespace Tests
 {
@@ -127,74 +126,6 @@ namespace Tests
             Assert.Equal((42L, "Kid", 1.5f, 7, true), (loaded.GetLong("AP"), loaded.GetString("Character"),
                 loaded.GetFloat("Time"), loaded.GetInt("Level"), loaded.GetBool("Shared")));
             Assert.Equal(4, PlayerPrefs.GetInt("Ads"));
-        }
-
-        // PlayerPrefs looks at another folder, then back: the next read comes from the file in path.
-        static void Reopen(string path)
-        {
-            TestSetup.FreshDataPath();
-            PlayerPrefs.HasKey("");
-            Application.persistentDataPath = path;
-        }
-
-        [Fact]
-        public void Settings_FrameRateAndQualityDefaultThenComeBackFromPrefs()
-        {
-            string path = TestSetup.FreshDataPath();
-            QualitySettings.SetQualityLevel(1);
-            FrameRate.Initialize();
-            Quality.Initialize();
-            Assert.Equal((30, 1), (Application.targetFrameRate, Quality.GetLevel()));
-
-            FrameRate.TargetFPS(60);
-            Quality.SetLevel(2);
-            Assert.Equal((60, 2), (Application.targetFrameRate, QualitySettings.GetQualityLevel()));
-
-            Application.targetFrameRate = -1;
-            FrameRate.currenFrameRate = 0;
-            QualitySettings.SetQualityLevel(0);
-            Reopen(path);
-            FrameRate.Initialize();
-            Quality.Initialize();
-            Assert.Equal((60, 60, 2), (Application.targetFrameRate, FrameRate.currenFrameRate, QualitySettings.GetQualityLevel()));
-        }
-
-        [Fact]
-        public void Settings_ResolutionByWidthAndByHeightComesBackFromPrefs()
-        {
-            string path = TestSetup.FreshDataPath();
-            Screen.SetResolution(1280, 720, true);
-            Resoulution.InitializeByWidth();
-            Assert.Equal((1080, 607), (Screen.width, Screen.height));
-            Resoulution.ResizeByWidth(480);
-            Resoulution.SaveResolutionData();
-            Reopen(path);
-            Screen.SetResolution(1280, 720, true);
-            Resoulution.InitializeByWidth();
-            Assert.Equal((480, 270), (Screen.width, Screen.height));
-
-            path = TestSetup.FreshDataPath();
-            Screen.SetResolution(1080, 1920, true);
-            Resoulution.InitializeByHeight();
-            Assert.Equal((607, 1080), (Screen.width, Screen.height));
-            Resoulution.ResizeByHeight(720);
-            Resoulution.SaveResolutionData();
-            Reopen(path);
-            Resoulution.InitializeByHeight();
-            Assert.Equal((405, 720), (Screen.width, Screen.height));
-        }
-
-        [Fact]
-        public void Settings_VolumesDefaultToFullAndComeBackFromPrefs()
-        {
-            string path = TestSetup.FreshDataPath();
-            Assert.Equal((1f, 1f), (Audio.musicVolume, Audio.sfxVolume));
-            Audio.musicVolume = 0.25f;
-            Audio.sfxVolume = 0f;
-            TestSetup.FreshDataPath();
-            Assert.Equal((1f, 1f), (Audio.musicVolume, Audio.sfxVolume));
-            Application.persistentDataPath = path;
-            Assert.Equal((0.25f, 0f), (Audio.musicVolume, Audio.sfxVolume));
         }
 
         [Fact]

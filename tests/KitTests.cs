@@ -338,6 +338,11 @@ namespace Tests
             Assert.Contains("google-analytics.com/collect?v=1&ul=en-us&t=appview&sr=607x1080&", log.ToString());
             Assert.Contains("&tid=UA-1&aid=" + Application.identifier + "&", log.ToString());
             Assert.Contains("&cd=Main+Menu&", log.ToString());
+
+            graphics.ButtonResolution(480);
+            Screen.SetResolution(1080, 1920, true); // the device's size at the next start, which finds the saved height
+            Settings.Resoulution.InitializeByHeight();
+            Assert.Equal((270, 480), (Screen.width, Screen.height));
         }
 
         [Fact]

@@ -12,12 +12,12 @@ namespace Tests
     public static class TestSetup
     {
         /// <summary>
-        /// Creates a new temp folder, makes it Application.persistentDataPath (saves and
+        /// Creates a new folder under the test project's output folder, makes it Application.persistentDataPath (saves and
         /// PlayerPrefs live there), resets the engine and returns the folder.
         /// </summary>
         public static string FreshDataPath()
         {
-            string path = Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid().ToString("N"));
+            string path = Path.Combine(AppContext.BaseDirectory, "saves", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(path);
             UnityEngine.Application.persistentDataPath = path;
             System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
