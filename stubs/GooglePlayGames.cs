@@ -141,6 +141,12 @@ namespace GooglePlayGames
             return platform.SignedIn ? SavedGameRequestStatus.Success : SavedGameRequestStatus.AuthenticationError;
         }
 
+        /// <summary>The callback, answering on the next frame with the values it is called with now.</summary>
+        static Action<TStatus, TResult> NextFrame<TStatus, TResult>(Action<TStatus, TResult> callback)
+        {
+            return (status, result) => Engine.NextFrame(() => callback(status, result));
+        }
+
         Metadata OpenMetadata(ISavedGameMetadata metadata)
         {
             Metadata own = metadata as Metadata;
@@ -150,60 +156,58 @@ namespace GooglePlayGames
         public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
+            callback = NextFrame(callback);
             // One copy per name lives here, so there is never a conflict to resolve.
             SavedGameRequestStatus status = Check();
             if (status == SavedGameRequestStatus.Success && string.IsNullOrEmpty(filename)) { status = SavedGameRequestStatus.BadInputError; }
             PlayGamesPlatform.Log("open " + filename + ": " + status);
-            ISavedGameMetadata opened = status == SavedGameRequestStatus.Success ? new Metadata { Filename = filename, IsOpen = true, Store = this } : null;
-            Engine.NextFrame(() => callback(status, opened));
+            callback(status, status == SavedGameRequestStatus.Success ? new Metadata { Filename = filename, IsOpen = true, Store = this } : null);
         }
 
         public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
+            callback = NextFrame(callback);
             SavedGameRequestStatus status = Check();
             Metadata open = OpenMetadata(metadata);
             if (status == SavedGameRequestStatus.Success && (open == null || updatedBinaryData == null)) { status = SavedGameRequestStatus.BadInputError; }
             if (status != SavedGameRequestStatus.Success)
             {
-                Engine.NextFrame(() => callback(status, null));
+                callback(status, null);
                 return;
             }
             if (!saves.ContainsKey(open.Filename)) { order.Add(open.Filename); }
             saves[open.Filename] = (byte[])updatedBinaryData.Clone();
             open.IsOpen = false;
             PlayGamesPlatform.Log("committed " + updatedBinaryData.Length + " bytes to " + open.Filename);
-            ISavedGameMetadata committed = new Metadata { Filename = open.Filename, Store = this };
-            Engine.NextFrame(() => callback(status, committed));
+            callback(status, new Metadata { Filename = open.Filename, Store = this });
         }
 
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
         {
+            completedCallback = NextFrame(completedCallback);
             SavedGameRequestStatus status = Check();
             Metadata open = OpenMetadata(metadata);
             if (status == SavedGameRequestStatus.Success && open == null) { status = SavedGameRequestStatus.BadInputError; }
             if (status != SavedGameRequestStatus.Success)
             {
-                Engine.NextFrame(() => completedCallback(status, null));
+                completedCallback(status, null);
                 return;
             }
-            byte[] data = saves.TryGetValue(open.Filename, out byte[] saved) ? (byte[])saved.Clone() : new byte[0];
-            Engine.NextFrame(() => completedCallback(status, data));
+            byte[] data;
+            completedCallback(status, saves.TryGetValue(open.Filename, out data) ? (byte[])data.Clone() : new byte[0]);
         }
 
         /// <summary>The player's choice is the first save listed; with none to list, the chooser is closed.</summary>
         public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI,
             Action<SelectUIStatus, ISavedGameMetadata> callback)
         {
+            callback = NextFrame(callback);
             SavedGameRequestStatus status = Check();
-            if (status == SavedGameRequestStatus.AuthenticationError) { Engine.NextFrame(() => callback(SelectUIStatus.AuthenticationError, null)); }
-            else if (status != SavedGameRequestStatus.Success) { Engine.NextFrame(() => callback(SelectUIStatus.InternalError, null)); }
-            else if (order.Count == 0 || maxDisplayedSavedGames == 0) { Engine.NextFrame(() => callback(SelectUIStatus.UserClosedUI, null)); }
-            else
-            {
-                ISavedGameMetadata chosen = new Metadata { Filename = order[0], Store = this };
-                Engine.NextFrame(() => callback(SelectUIStatus.SavedGameSelected, chosen));
-            }
+            if (status == SavedGameRequestStatus.AuthenticationError) { callback(SelectUIStatus.AuthenticationError, null); }
+            else if (status != SavedGameRequestStatus.Success) { callback(SelectUIStatus.InternalError, null); }
+            else if (order.Count == 0 || maxDisplayedSavedGames == 0) { callback(SelectUIStatus.UserClosedUI, null); }
+            else { callback(SelectUIStatus.SavedGameSelected, new Metadata { Filename = order[0], Store = this }); }
         }
     }
 }
