@@ -8,7 +8,7 @@ public class DataCheckers
         int maximum = odds;
         int randomNumber = Random.Range(minimum, maximum);
 
-        if (randomNumber <= chance)
+        if (randomNumber < chance)
         {
             return true;
         }

@@ -13,7 +13,7 @@ public class Gfx : MonoBehaviour
 
     private void Start()
     {
-        if (lifetimeParticle)
+        if (useParticleLifetime && lifetimeParticle)
         {
             lifetime = lifetimeParticle.main.duration;
         }

@@ -199,7 +199,7 @@ public class LevelUpSystem
                 Debug.Log("Minimum Level Reached!");
             }
 
-            if (exp >= expToLevelUp)
+            while (exp >= expToLevelUp)
             {
                 OnExpChangeLevelUpRefresh();
                 if (logic != null)

@@ -18,15 +18,15 @@ public class UICharacterHub : MonoBehaviour
     private Quaternion camRotation;
 
     /// <summary>
-    /// The owner is set only when the object has a Canvas that is not in world space; in every
-    /// other case the HUD never follows anything.
+    /// The owner is set only when the object has a world space Canvas; in every other case the
+    /// HUD never follows anything.
     /// </summary>
     public void SetOwner(Transform newOwner)
     {
         if (GetComponent<Canvas>())
         {
             Canvas canvas = GetComponent<Canvas>();
-            if (canvas.renderMode != RenderMode.WorldSpace)
+            if (canvas.renderMode == RenderMode.WorldSpace)
             {
                 owner = newOwner;
                 cam = Camera.main;

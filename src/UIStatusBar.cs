@@ -37,8 +37,8 @@ public class UIStatusBar: MonoBehaviour
 
         if (fillMaskImageLerp)
         {
-            // Unclamped, so a speed × deltaTime above 1 overshoots the target.
-            fillMaskImageLerp.fillAmount = Mathf.LerpUnclamped(fillMaskImageLerp.fillAmount, ratio, speed * Time.deltaTime);
+            // Clamped, so a speed × deltaTime above 1 lands on the target.
+            fillMaskImageLerp.fillAmount = Mathf.Lerp(fillMaskImageLerp.fillAmount, ratio, speed * Time.deltaTime);
         }
 
         if (statusText)

@@ -458,11 +458,6 @@ namespace UnityEngine
         {
             return a + (b - a) * Clamp01(t);
         }
-
-        public static float LerpUnclamped(float a, float b, float t)
-        {
-            return a + (b - a) * t;
-        }
     }
 
     public static class Random

@@ -43,6 +43,7 @@ public class GameFlowTests
     static List<UIFloatingText> Floating() => Engine.SceneObjects.Select(go => go.GetComponent<UIFloatingText>()).Where(t => t != null).ToList();
     static List<GameObject> Named(string name) => Engine.SceneObjects.Where(go => go.name == name).ToList();
     static NoiseSettings Noise(Cams c) => c.activeDynamicCamera.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>().m_NoiseProfile;
+    static object Parameter(Animator animator, string name) => ((Dictionary<string, object>)typeof(Animator).GetField("parameters", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(animator))[name];
     static void SetStatic(Type type, string property, object value) => type.GetProperty(property).SetValue(null, value);
     static TelviRio.DataCollection Saved() => new DataSystem { saveDataName = Store.saveFileName }.LoadData();
 
@@ -120,8 +121,9 @@ public class GameFlowTests
         Assert.Equal(100 + texts.Sum(t => t.isCrit ? 17 : 15), Stage.powerlevel);
         Assert.Equal((2L, 0L), (Stage.levelUpSystem.level, Stage.levelUpSystem.exp)); // 10 exp to level 2
 
-        Play("wait 0.1"); // 250 or more: the next form
+        Play("wait 0.1"); // 250 or more: the next form, standing on the ground, back to idle and quiet
         Assert.Equal(new[] { false, true, false }, Skin.transformationList.Select(t => t.transformation.gameObject.activeSelf));
+        Assert.Equal((true, CharacterSkin.CharacterStates.Idle, false), (Parameter(Skin.animator, "IsGrounded"), Skin.targetState, Game.soundManager.SFXPowerUp.isPlaying));
         Assert.Equal(Skin.transformationList[1].transformation.auraColor, Skin.characterAura.particlesToColor[0].main.startColor.color);
         Assert.Equal(Stage.powerlevel * 2, Stage.scorePowerLevel);
         Assert.True(Assert.Single(Named("Transform Sound(Clone)")).GetComponent<AudioSource>().isPlaying);

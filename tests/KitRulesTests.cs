@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using PowerLevelWarriorTapTrainer;
 using TelviRio;
 using UnityEngine;
@@ -24,6 +25,12 @@ namespace Tests
             system.Update(() => calls++);
             system.Update(() => calls++);
             Assert.Equal((4L, 2L, 125L, 3), (system.level, system.exp, system.expToLevelUp, calls));
+
+            // From level 1, exp for two levels at once: 30 - 10 - 13.
+            var fresh = new LevelUpSystem();
+            fresh.AdjustExp(30);
+            fresh.Update();
+            Assert.Equal((3L, 7L), (fresh.level, fresh.exp));
         }
 
         [Fact]
@@ -126,6 +133,17 @@ namespace Tests
             Assert.Equal((42L, "Kid", 1.5f, 7, true), (loaded.GetLong("AP"), loaded.GetString("Character"),
                 loaded.GetFloat("Time"), loaded.GetInt("Level"), loaded.GetBool("Shared")));
             Assert.Equal(4, PlayerPrefs.GetInt("Ads"));
+
+            // Saving after the file was removed writes the data given.
+            File.Delete(Path.Combine(path, "Test.sav"));
+            second.SaveData(loaded);
+            Assert.Equal(42L, new DataSystem { saveDataName = "Test.sav" }.LoadData().GetLong("AP"));
+        }
+
+        [Fact]
+        public void Chance_OfZeroNeverHits()
+        {
+            Assert.DoesNotContain(true, Enumerable.Range(0, 2000).Select(i => DataCheckers.GetChance(0)));
         }
 
         [Fact]

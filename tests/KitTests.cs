@@ -22,21 +22,23 @@ namespace Tests
             hill.transform.position = new Vector3(0f, -100f, 0f);
             Walker hero = Character<Walker>("Hero", new Vector3(50f, 0f, 0f));
             hero.characterCamera = new GameObject("Camera").transform;
-            hero.characterCamera.rotation = Quaternion.Euler(0f, 90f, 0f);
+            hero.characterCamera.rotation = Quaternion.Euler(30f, 90f, 0f);
             hero.inputDirection = new Vector2(0f, 1f);
             Frames(30);
 
-            // Forward is the camera's heading (+x); the character falls, turns and reads its speeds.
+            // Forward is the camera's heading (+x), its pitch left out; the character falls, turns and reads its speeds.
             Near(new Vector3(55f, hero.transform.position.y, 0f), hero.transform.position);
             Near(Vector3.right, hero.transform.forward, 0.05f);
             Assert.Equal(10f, hero.characterHorizontalVelocity, 3);
             Assert.Equal(29f / 3f, hero.characterVerticalVelocity, 1);
             Assert.Equal(System.MathF.Asin(0.55f - 1f / 600f) * Mathf.Rad2Deg, hero.groundAngle, 1);
 
-            // Sliding takes input in world axes.
+            // Sliding takes input in world axes, backward too while grounded.
             hero.targetCharacterState = CharacterStates.SlopeSlide;
+            hero.inputDirection = new Vector2(0f, -1f);
+            hero.isGrounded = true;
             Frames(6);
-            Near(new Vector3(55f, 0f, 1f), Vector3.Scale(hero.transform.position, new Vector3(1f, 0f, 1f)));
+            Near(new Vector3(55f, 0f, -1f), Vector3.Scale(hero.transform.position, new Vector3(1f, 0f, 1f)));
 
             // Side-scrolling moves on x and y only, z held at 0, facing the way it goes.
             hero.controllerType = CharacterControllerCore.ControllerTypes.Sidescroll;
@@ -131,6 +133,12 @@ namespace Tests
             Assert.Equal(3, fan.Select(p => p.forward.ToString()).Distinct().Count());
             fan.ForEach(p => Object.Destroy(p.gameObject));
             Frames(1);
+
+            // An ability set to no projectiles casts none.
+            ability.projectileCount = 0;
+            ability._animationProjectileInit(hand);
+            ability._animationProjectileCast(ability.transform, new ComboStringProperties());
+            Assert.Equal(0f, ability.projectileChargeLevel);
 
             // One projectile at an enemy off to the side: it turns to it, explodes on it and deals the uncharged quarter.
             CharacterControllerStats slime = Enemy("Slime", new Vector3(4f, 1f, 6f), 100);
@@ -258,6 +266,7 @@ namespace Tests
             Transform hero = new GameObject("Hero").transform;
             hero.localScale = Vector3.one * 2f;
             UICharacterHub hud = new GameObject("HUD", typeof(Canvas)).AddComponent<UICharacterHub>();
+            hud.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
             hud.transform.SetParent(hero);
             hud.SetOwner(hero);
             SimpleBillboard sign = new GameObject("Sign").AddComponent<SimpleBillboard>();
@@ -308,6 +317,7 @@ namespace Tests
             Frames(1);
             Assert.False(window);
 
+            Screen.SetResolution(1920, 1080, true); // a landscape display: heights up to 1080 fit
             ExampleGraphicsSettingController graphics = new GameObject("Graphics").AddComponent<ExampleGraphicsSettingController>();
             graphics.resolutionButtons = SettingButtons("Resolution", 480, 1080, 2160);
             graphics.qualityButtons = SettingButtons("Quality");
@@ -318,7 +328,7 @@ namespace Tests
             Assert.Equal("Resolution1080 FPS30", Selected(graphics));
             graphics.ButtonFrameRate(60);
             Assert.Equal("Resolution1080 FPS60", Selected(graphics));
-            Assert.Equal((607, 1080, 60), (Screen.width, Screen.height, Application.targetFrameRate));
+            Assert.Equal((1920, 1080, 60), (Screen.width, Screen.height, Application.targetFrameRate));
 
             GoogleAnalytics analytics = new GameObject("Analytics").AddComponent<GoogleAnalytics>();
             analytics.propertyID = "UA-1";
@@ -335,7 +345,7 @@ namespace Tests
             {
                 System.Console.SetError(console);
             }
-            Assert.Contains("google-analytics.com/collect?v=1&ul=en-us&t=appview&sr=607x1080&", log.ToString());
+            Assert.Contains("google-analytics.com/collect?v=1&ul=en-us&t=appview&sr=1920x1080&", log.ToString());
             Assert.Contains("&tid=UA-1&aid=" + Application.identifier + "&", log.ToString());
             Assert.Contains("&cd=Main+Menu&", log.ToString());
 
@@ -399,12 +409,13 @@ namespace Tests
             ability.projectileLifetime = 5f;
             CharacterControllerStats left = Enemy("Left", new Vector3(-0.4f, 1f, 3f), 100);
             CharacterControllerStats right = Enemy("Right", new Vector3(0.4f, 1f, 3f), 100);
+            right.GetComponent<CharacterControllerCore>().targetCharacterState = CharacterStates.Defend;
             ability._animationProjectileInit(hand);
             Bolt bolt = ability.projectileInstanceArray[0].GetComponent<Bolt>();
             ability._animationProjectileCast(ability.transform, new ComboStringProperties());
             Frames(60);
-            // 40 a hit; uncharged, a quarter of it: three hits on each target caught, then the explosion.
-            Assert.Equal((40L, 60L, 60L), (bolt.damage, left.currentHealth, right.currentHealth));
+            // 40 a hit; uncharged, a quarter of it: three hits on each target caught, then the explosion; the defending one blocks all.
+            Assert.Equal((40L, 60L, 100L), (bolt.damage, left.currentHealth, right.currentHealth));
             Assert.False(bolt);
 
             Bolt spent = new GameObject("Spent").AddComponent<Bolt>();
@@ -430,6 +441,7 @@ namespace Tests
             Engine.RegisterScene("Town", () => new GameObject("Town Square"));
             NovelCutsceneManager novel = Novel();
             Frames(1);
+            Assert.Equal("Next Skip", Buttons(novel));
             novel.ButtonNext();
             novel.ButtonNext();
             Assert.Equal((1, false), (novel.pageIndex, novel.pages[0].gameObject.activeSelf));

@@ -43,6 +43,7 @@ namespace GameHost
             effects.GFXTransform = Engine.Prefab("Transform Flash", go =>
             {
                 Gfx gfx = go.AddComponent<Gfx>();
+                gfx.useParticleLifetime = true;
                 gfx.lifetimeParticle = go.AddComponent<ParticleSystem>();
                 gfx.lifetimeParticle.durationValue = 1.5f;
             }).GetComponent<Gfx>();

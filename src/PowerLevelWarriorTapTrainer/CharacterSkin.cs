@@ -134,6 +134,10 @@ namespace PowerLevelWarriorTapTrainer
             // The animator is taken from the new transformation, so later animator calls go to the
             // visible model.
             animator = activeTransformation.GetComponent<Animator>();
+            if (GameManager.instance.dataManager.activeLocation)
+            {
+                animator.SetBool("IsGrounded", GameManager.instance.dataManager.activeLocation.isGrounded);
+            }
 
             nextTransformationPowerLevel = transformationList[activeTransformationLevel].nextPowerLevel;
 
@@ -157,6 +161,7 @@ namespace PowerLevelWarriorTapTrainer
         {
             animator.SetBool("IsPoweringUp", false);
             isPoweringUp = false;
+            GameManager.instance.soundManager.SFXPowerUp.Stop();
         }
 
         void IdleState_Update()

@@ -16,9 +16,9 @@ namespace PowerLevelWarriorTapTrainer
         // Start is called before the first frame update
         public void Start()
         {
+            // Kept across scene loads; a second instance destroys itself, so one track plays.
             if(!instance) { instance = this; }
-            // Kept across scene loads; a second instance is not destroyed, it just leaves the
-            // static field alone.
+            else { Destroy(gameObject); return; }
             DontDestroyOnLoad(this);
 
             currentTrack = GetComponent<AudioSource>();

@@ -117,8 +117,8 @@ namespace PowerLevelWarriorTapTrainer
 
         private void StartState_Update()
         {
-            // Fraction of the score shown so far; a zero score gives a division by zero here.
-            float powerLevelPoint = powerLevelLerp / scorePowerLevel;
+            // Fraction of the score shown so far; a zero score shows an empty bar.
+            float powerLevelPoint = scorePowerLevel > 0 ? powerLevelLerp / scorePowerLevel : 0f;
             // Each counter gains 75% of its target per second, so it fills in about 1.33 seconds
             // whatever the target is.
             float powerLevelSpeedMod = (scorePowerLevel * 0.75f) * Time.deltaTime;

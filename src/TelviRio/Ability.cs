@@ -130,7 +130,7 @@ namespace TelviRio
 
             // Integer division, e.g. 7 projectiles give 51, not 51.43. Above 3 projectiles, index
             // 1 flies straight and the others share the circle: 5 projectiles give 360 / 4 = 90.
-            float angle = 360 / projectileCount;
+            float angle = projectileCount > 0 ? 360 / projectileCount : 0;
 
             //this is the exception based on the projectile spread
             if (projectileCount > 3)

@@ -307,13 +307,10 @@ namespace TelviRio
             List<Transform> targetArray = projectileTargeting.targetArray;
             foreach (Transform item in targetArray)
             {
-                // In this path damage is dealt before the Defend check, so blocking targets are
-                // still damaged and only the effect changes.
-                DealDamage(item);
-                
                 //Auto Block Check
                 if (item.GetComponent<CharacterControllerCore>().targetCharacterState != CharacterStates.Defend)
                 {
+                    DealDamage(item);
                     Gfx.TriggerGfx(hitParticleEffect, item.position, -item.forward, hitParticleEffectColor);
                 }
                 else

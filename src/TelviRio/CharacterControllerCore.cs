@@ -313,7 +313,7 @@ namespace TelviRio
 
             // Negative y matters only in sidescroll mode, where it would push the character into
             // the floor on top of gravity.
-            if (isGrounded)
+            if (isGrounded && controllerType == ControllerTypes.Sidescroll)
             {
                 // Make sure gravity isnt counter the floor, therefore amplifing gravity
                 if (shortcutDirection.y < 0)
@@ -330,12 +330,13 @@ namespace TelviRio
                     // camera.
                     if (!stateMachine.IsState(CharacterStates.SlopeSlide.ToString()))
                     {
-                        // Zeroing x and z on the quaternion without renormalizing keeps only the
+                        // Zeroing x and z on the quaternion and renormalizing keeps only the
                         // camera yaw, so input is taken relative to where the camera faces
                         // horizontally.
                         Quaternion cameraRotation = characterCamera.rotation;
                         cameraRotation.x = 0f;
                         cameraRotation.z = 0f;
+                        cameraRotation = cameraRotation.normalized;
                         moveDirection = cameraRotation * new Vector3(shortcutDirection.x, 0f, shortcutDirection.y).normalized;
                     }
                     else
@@ -386,6 +387,7 @@ namespace TelviRio
                         Quaternion cameraRotation = characterCamera.rotation;
                         cameraRotation.x = 0f;
                         cameraRotation.z = 0f;
+                        cameraRotation = cameraRotation.normalized;
 
                         // A zero input leaves lookDirection unchanged, so the character keeps its
                         // last facing.

@@ -382,7 +382,7 @@ namespace TelviRio
             T dataCollection = GetNewDataObject();
 
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = new FileStream(saveDataPath, FileMode.Create);
+            using FileStream file = new FileStream(saveDataPath, FileMode.Create);
 
             bf.Serialize(file, dataCollection);
             file.Close();
@@ -399,7 +399,7 @@ namespace TelviRio
             if (File.Exists(saveDataPath))
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream file = new FileStream(saveDataPath, FileMode.Create);
+                using FileStream file = new FileStream(saveDataPath, FileMode.Create);
 
                 bf.Serialize(file, data);
                 file.Close();
@@ -409,13 +409,14 @@ namespace TelviRio
             else
             {
                 CreateSaveData();
+                SaveData(data);
             }
         }
 
         public virtual void SaveData()
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = new FileStream(saveDataPath, FileMode.Create);
+            using FileStream file = new FileStream(saveDataPath, FileMode.Create);
 
             bf.Serialize(file, dataCollection);
             file.Close();
@@ -430,7 +431,7 @@ namespace TelviRio
             if (File.Exists(saveDataPath))
             {
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
-                FileStream fileStream = new FileStream(saveDataPath, FileMode.Open);
+                using FileStream fileStream = new FileStream(saveDataPath, FileMode.Open);
 
                 T dataCollection = (T)binaryFormatter.Deserialize(fileStream);
                 fileStream.Close();

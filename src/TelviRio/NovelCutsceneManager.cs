@@ -30,6 +30,7 @@ namespace TelviRio
                 NovelPage firstPage = pages[pageIndex];
                 firstPage.gameObject.SetActive(true);
                 firstPage.ShowElement(firstPage.elementIndex);
+                ButtonRefresh();
             }  
         }
 

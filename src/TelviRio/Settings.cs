@@ -175,6 +175,7 @@ namespace TelviRio
                 GetDeviceResolution();
 
                 SetupResolutionOptions();
+                resolutionOptions.RemoveAll(option => option.resolutionValue > deviceScreenHeight);
 
                 if (PlayerPrefs.HasKey(_dataIDScreenHeight) == true)
                 {
@@ -192,8 +193,8 @@ namespace TelviRio
                 }
                 else
                 {
-                    // Uses the largest remaining option, even though the options were filtered by
-                    // width and not by height.
+                    // Uses the largest remaining option, which fits both the device width and
+                    // height.
                     ResizeByHeight((int)resolutionOptions[resolutionOptions.Count - 1].resolutionValue);
                 }
             }
