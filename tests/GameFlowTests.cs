@@ -65,7 +65,7 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void Job1_SplashInitsServices_ConsentStartMenuMainScene()
+    public void SplashInitsServices_ConsentStartMenuMainScene()
     {
         SetStatic(typeof(HeyzapAds), "IsStarted", false);
         SetStatic(typeof(HeyzapAds), "GdprConsent", null);
@@ -98,7 +98,7 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void Job2_Round_TapsPowerLevelTransformCamerasMusicTimer()
+    public void Round_TapsPowerLevelTransformCamerasMusicTimer()
     {
         StartAtMainMenu();
         Cams cams = Cams.instance;
@@ -135,7 +135,7 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void Job3_Tally_CountUpHighscoreUnlocksApOkInterstitial()
+    public void Tally_CountUpHighscoreUnlocksApOkInterstitial()
     {
         StartAtMainMenu();
         GooglePlay.GPGAuthenticate();
@@ -171,7 +171,7 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void Job9_SecondRunFindsSaveFileAndPlayerPrefs()
+    public void SecondRunFindsSaveFileAndPlayerPrefs()
     {
         string path = StartAtMainMenu();
         Round(22);
@@ -190,7 +190,7 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void Job14_RateAndStudioLinksOpen_QuitEnds()
+    public void RateAndStudioLinksOpen_QuitEnds()
     {
         StartAtMainMenu();
         Application.openedURLs.Clear();
@@ -201,7 +201,7 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void Job15_StatOverlayApHighscorePlayTime()
+    public void StatOverlayApHighscorePlayTime()
     {
         StartWithSave(1234567);
         Assert.Equal("12.345|1.234.567|1:02:05", Shown(Play("show"), "AP", "Highscore", "Play Time"));
@@ -210,7 +210,7 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void Job16_ScreenHitsCarryCharacterHighscoreTime()
+    public void ScreenHitsCarryCharacterHighscoreTime()
     {
         StartWithSave(1234567, "Brocco (PLW2)");
         foreach (string button in new[] { "Upgrades", "Close", "Settings" }) // shop, main menu, settings

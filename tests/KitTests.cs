@@ -14,7 +14,7 @@ namespace Tests
     public class KitTests
     {
         [Fact]
-        public void Job17_InputMovesTheCharacter_CameraRelativeSlidingAndSideScrolling()
+        public void InputMovesTheCharacter_CameraRelativeSlidingAndSideScrolling()
         {
             TestSetup.FreshDataPath();
             SphereCollider hill = new GameObject("Hill").AddComponent<SphereCollider>();
@@ -50,7 +50,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job18_StatsTakeDamageKeepingTheirRatio_TargetCheckMeasuresAndFaces()
+        public void StatsTakeDamageKeepingTheirRatio_TargetCheckMeasuresAndFaces()
         {
             TestSetup.FreshDataPath();
             CharacterControllerStats stats = Enemy("Slime", Vector3.zero, 200);
@@ -76,7 +76,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job19_AttackLogicLandsAnEnabledHitOnce_AnActionPushesForward_AHitKnocksBack()
+        public void AttackLogicLandsAnEnabledHitOnce_AnActionPushesForward_AHitKnocksBack()
         {
             TestSetup.FreshDataPath();
             Walker hero = Character<Walker>("Hero", Vector3.zero);
@@ -109,7 +109,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job20_AnAbilityHoldsChargesAndCastsProjectiles_ThatFollowExplodeOrFade()
+        public void AnAbilityHoldsChargesAndCastsProjectiles_ThatFollowExplodeOrFade()
         {
             TestSetup.FreshDataPath();
             Ability ability = Caster(out Transform hand);
@@ -166,7 +166,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job20_ABeamStretchesFromWhereItStarted_EffectsSitOnTheSkinConnectors()
+        public void ABeamStretchesFromWhereItStarted_EffectsSitOnTheSkinConnectors()
         {
             TestSetup.FreshDataPath();
             AbilityProjectileBeam beam = new GameObject("Beam").AddComponent<AbilityProjectileBeam>();
@@ -195,7 +195,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job21_TheFollowCameraOrbits_PullsInFrontOfWalls_SideScrollsAndResets()
+        public void TheFollowCameraOrbits_PullsInFrontOfWalls_SideScrollsAndResets()
         {
             TestSetup.FreshDataPath();
             Transform hero = new GameObject("Hero").transform;
@@ -228,7 +228,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job22_TimelinesAdvanceOnSpace_NovelRevealsElements_SkipLoadsTheEndScene()
+        public void TimelinesAdvanceOnSpace_NovelRevealsElements_SkipLoadsTheEndScene()
         {
             TestSetup.FreshDataPath();
             CutsceneManager cutscene = new GameObject("Cutscene").AddComponent<CutsceneManager>();
@@ -258,7 +258,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job23_HudBillboardFootstepsAndEffects_InTheWorld()
+        public void HudBillboardFootstepsAndEffects_InTheWorld()
         {
             TestSetup.FreshDataPath();
             GameObject cam = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
@@ -307,7 +307,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job23_WindowsGraphicsButtonsAndAnalytics_InTheMenus()
+        public void WindowsGraphicsButtonsAndAnalytics_InTheMenus()
         {
             TestSetup.FreshDataPath();
             UIBasicFunctions ui = new GameObject("Menu").AddComponent<UIBasicFunctions>();
