@@ -62,7 +62,7 @@ namespace TelviRio
             projectilePrefab.SetActive(false);
             for (int i = 0; i < projectileCount; i++)
             {
-                GameObject clone = Instantiate(projectilePrefab) as GameObject;
+                GameObject clone = Instantiate(projectilePrefab);
                 clone.transform.localScale = new Vector3(projectileScale, projectileScale, projectileScale);
                 clone.transform.position = Vector3.zero;
                 // Appends. Calling this twice before a cast leaves twice projectileCount entries.
@@ -125,8 +125,8 @@ namespace TelviRio
 
         public virtual void _animationProjectileCast(Transform owner, ComboStringProperties currentComboString, Transform target = null)
         {
-            Quaternion dirx = transform.rotation;
-            float m = 0f;
+            Quaternion spreadRotation = transform.rotation;
+            float rollAngle = 0f;
 
             // Integer division, e.g. 7 projectiles give 51, not 51.43. Above 3 projectiles, index
             // 1 flies straight and the others share the circle: 5 projectiles give 360 / 4 = 90.
@@ -182,20 +182,20 @@ namespace TelviRio
                 }
                 else if (projectileCount <= 3)
                 {
-                    // A point one unit ahead, pushed sideways by projectileSpread along dirx's
-                    // right axis. dirx rolls by angle on each pass, so the offsets fan around
-                    // forward, e.g. 3 projectiles roll at 0, 120 and 240.
-                    Vector3 direction = (transform.position + transform.forward) + (dirx * Vector3.right * projectileSpread);
-                    Vector3 forwardDirection = direction - transform.position;
+                    // A point one unit ahead, pushed sideways by projectileSpread along
+                    // spreadRotation's right axis. spreadRotation rolls by angle on each pass, so
+                    // the offsets fan around forward, e.g. 3 projectiles roll at 0, 120 and 240.
+                    Vector3 aimPoint = (transform.position + transform.forward) + (spreadRotation * Vector3.right * projectileSpread);
+                    Vector3 forwardDirection = aimPoint - transform.position;
 
                     projectile.transform.position = pParent.position;
                     projectile.AdjustProjectileDirection(transform.forward);
                     // Set after AdjustProjectileDirection, so this rotation is the final facing.
                     projectile.transform.rotation = Quaternion.LookRotation(forwardDirection);
                     // an increate an angle for every recursive execution of your loop
-                    m += angle;
+                    rollAngle += angle;
                     //create a new Euler angle of rotation based on your angle variable
-                    dirx = Quaternion.Euler(dirx.eulerAngles.x, dirx.eulerAngles.y, m);
+                    spreadRotation = Quaternion.Euler(spreadRotation.eulerAngles.x, spreadRotation.eulerAngles.y, rollAngle);
                 }
                 else
                 {
@@ -207,16 +207,16 @@ namespace TelviRio
                     }
                     else
                     {
-                        Vector3 direction = (transform.position + transform.forward) + (dirx * Vector3.right * projectileSpread);
-                        Vector3 forwardDirection = direction - transform.position;
+                        Vector3 aimPoint = (transform.position + transform.forward) + (spreadRotation * Vector3.right * projectileSpread);
+                        Vector3 forwardDirection = aimPoint - transform.position;
 
                         projectile.transform.position = pParent.position;
                         projectile.AdjustProjectileDirection(transform.forward);
                         projectile.transform.rotation = Quaternion.LookRotation(forwardDirection);
                         // an increate an angle for every recursive execution of your loop
-                        m += angle;
+                        rollAngle += angle;
                         //create a new Euler angle of rotation based on your angle variable
-                        dirx = Quaternion.Euler(dirx.eulerAngles.x, dirx.eulerAngles.y, m);
+                        spreadRotation = Quaternion.Euler(spreadRotation.eulerAngles.x, spreadRotation.eulerAngles.y, rollAngle);
                     }
 
                 }
@@ -251,8 +251,7 @@ namespace TelviRio
 
         public virtual void DebugGizmo()
         {
-            Color c = Color.red;
-            Gizmos.color = c;
+            Gizmos.color = Color.red;
             Gizmos.DrawWireSphere(damageAreaTransform.position, range);
         }
 

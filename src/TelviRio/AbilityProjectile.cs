@@ -265,8 +265,8 @@ namespace TelviRio
             // The floor is a quarter of the damage and charge adds up to the rest. With damage 100
             // and chargeLevel 0.5, the result is 25 + 37 = 62.
             long damageFloor = (long)(damage * 0.25f);
-            long damageRange = damage - damageFloor;
-            long damageOutput = damageFloor + (long)(damageRange * chargeLevel);
+            long chargeableDamage = damage - damageFloor;
+            long damageOutput = damageFloor + (long)(chargeableDamage * chargeLevel);
 
             // Small damage values round down to zero here, so each hit is clamped to at least 1.
             if(damageOutput < 1)
@@ -304,8 +304,7 @@ namespace TelviRio
 
         public virtual void DamageTargetsTargetingArray()
         {
-            List<Transform> targetArray = projectileTargeting.targetArray;
-            foreach (Transform item in targetArray)
+            foreach (Transform item in projectileTargeting.targetArray)
             {
                 //Auto Block Check
                 if (item.GetComponent<CharacterControllerCore>().targetCharacterState != CharacterStates.Defend)
@@ -390,17 +389,14 @@ namespace TelviRio
                 else if (item.GetComponent<TrailRenderer>())
                 {
                     Color tempColor = newColor;
-                    float alpha = 0;
                     var trail = item.GetComponent<TrailRenderer>();
 
-                    alpha = trail.startColor.a;
                     // Only the hue changes. The trail keeps its own start and end alpha so its
                     // fade is preserved.
-                    tempColor.a = alpha;
+                    tempColor.a = trail.startColor.a;
                     trail.startColor = tempColor;
 
-                    alpha = trail.endColor.a;
-                    tempColor.a = alpha;
+                    tempColor.a = trail.endColor.a;
                     trail.endColor = tempColor;
                 }
                 else

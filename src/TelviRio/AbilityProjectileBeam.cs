@@ -107,13 +107,13 @@ namespace TelviRio
 
         private void UpdateStretchTransforms() {
             if (beamStretchTransforms.Count > 0) {
-                foreach (Transform transform in beamStretchTransforms) {
+                foreach (Transform stretchTransform in beamStretchTransforms) {
                     //Applies position/rotation to the FX.
-                    transform.position = startPosition;
-                    transform.rotation = Quaternion.LookRotation(direction);
+                    stretchTransform.position = startPosition;
+                    stretchTransform.rotation = Quaternion.LookRotation(direction);
                     // The Z scale is set to the world distance, so the stretched meshes should
                     // have unit depth along their local forward axis.
-                    transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, distance);
+                    stretchTransform.localScale = new Vector3(stretchTransform.localScale.x, stretchTransform.localScale.y, distance);
                 }
             }
         }

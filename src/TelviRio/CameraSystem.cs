@@ -171,7 +171,6 @@ namespace TelviRio
         /// <returns></returns>
         float DynamicZoom()
         {
-            Vector3 desiredCamPos = followPosition;
             Vector3 cameraZoomOffset = new Vector3(0.0f, 0.0f, -cameraZoom);
             Quaternion rotation = Quaternion.Euler(currentY, currentX, 0);
             // The point where an unobstructed camera would sit, using the same rotation as
@@ -183,7 +182,7 @@ namespace TelviRio
             RaycastHit hit;
             // Only the first hit counts. The follow target itself and objects tagged Enemy never
             // pull the camera in.
-            if (Physics.Linecast(desiredCamPos, zoomPosition, out hit))
+            if (Physics.Linecast(followPosition, zoomPosition, out hit))
             {
                 if (hit.transform)
                 {
@@ -191,11 +190,9 @@ namespace TelviRio
                     {
                         if (!hit.transform.tag.Equals("Enemy"))
                         {
-                            float distance = Vector3.Distance(followPosition, hit.point);
-
                             // Stops one unit short of the obstacle, e.g. a wall 3 units away gives
                             // a zoom of 2.
-                            dynamicCameraZoom = distance - 1.0f;
+                            dynamicCameraZoom = Vector3.Distance(followPosition, hit.point) - 1.0f;
                         }
                     }
                 }
@@ -209,7 +206,7 @@ namespace TelviRio
                 dynamicCameraZoom = 0;
             }
 
-            Debug.DrawLine(desiredCamPos, zoomPosition, Color.blue);
+            Debug.DrawLine(followPosition, zoomPosition, Color.blue);
             return dynamicCameraZoom;
 
         }
@@ -221,10 +218,9 @@ namespace TelviRio
 
             if (followTransform)
             {
-                Vector3 eulerAngles = followTransform.rotation.eulerAngles;
                 // Yaw is matched to the target's heading so the camera ends up behind it. Pitch
                 // keeps its value.
-                currentX = eulerAngles.y;
+                currentX = followTransform.rotation.eulerAngles.y;
             }
 
         }

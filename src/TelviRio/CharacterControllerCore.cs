@@ -136,7 +136,7 @@ namespace TelviRio
         public float characterHorizontalVelocity; // Contains the magnitude of the value of the horizontal amount of velocity.
         [FoldoutGroup("Character Physics Status", false)]
         public float characterVerticalVelocity; // Contains the magnitude of the value of the vertical amount of velocity.
-        private bool physicsCharacterControllerVelocityCheck = false;
+        private bool hasVelocitySample = false;
 
         /// <summary>
         /// Used for getting the ground's slope normal.
@@ -301,24 +301,24 @@ namespace TelviRio
                 lastInputX = inputX;
                 lastInputY = inputY;
             }
-            Vector2 shortcutDirection = new Vector2(lastInputX, lastInputY);
+            Vector2 moveInput = new Vector2(lastInputX, lastInputY);
             // The override replaces the direction only when at least one of its components is
             // non-zero; (0, 0) means no override.
             if (inputXOverride != 0f || inputYOverride != 0f)
             {
-                shortcutDirection.x = inputXOverride;
-                shortcutDirection.y = inputYOverride;
+                moveInput.x = inputXOverride;
+                moveInput.y = inputYOverride;
             }
-            shortcutDirection = shortcutDirection.normalized;
+            moveInput = moveInput.normalized;
 
             // Negative y matters only in sidescroll mode, where it would push the character into
             // the floor on top of gravity.
             if (isGrounded && controllerType == ControllerTypes.Sidescroll)
             {
                 // Make sure gravity isnt counter the floor, therefore amplifing gravity
-                if (shortcutDirection.y < 0)
+                if (moveInput.y < 0)
                 {
-                    shortcutDirection.y = 0;
+                    moveInput.y = 0;
                 }
             }
 
@@ -337,21 +337,21 @@ namespace TelviRio
                         cameraRotation.x = 0f;
                         cameraRotation.z = 0f;
                         cameraRotation = cameraRotation.normalized;
-                        moveDirection = cameraRotation * new Vector3(shortcutDirection.x, 0f, shortcutDirection.y).normalized;
+                        moveDirection = cameraRotation * new Vector3(moveInput.x, 0f, moveInput.y).normalized;
                     }
                     else
                     {
-                        moveDirection = new Vector3(shortcutDirection.x, 0f, shortcutDirection.y).normalized;
+                        moveDirection = new Vector3(moveInput.x, 0f, moveInput.y).normalized;
                     }
                 }
                 else
                 {
-                    moveDirection = new Vector3(shortcutDirection.x, 0f, shortcutDirection.y).normalized;
+                    moveDirection = new Vector3(moveInput.x, 0f, moveInput.y).normalized;
                 }
             }
             else if (controllerType == ControllerTypes.Sidescroll)
             {
-                moveDirection = new Vector3(shortcutDirection.x, shortcutDirection.y, 0f).normalized;
+                moveDirection = new Vector3(moveInput.x, moveInput.y, 0f).normalized;
             }
 
             // Any positive override replaces the computed speed completely; zero or a negative
@@ -462,12 +462,12 @@ namespace TelviRio
             // controller again.
             characterVelocityVector = characterController.velocity;
 
-            physicsCharacterControllerVelocityCheck = true;
+            hasVelocitySample = true;
         }
 
         public void PhysicsCharacterVelocityCheck()
         {
-            if (physicsCharacterControllerVelocityCheck)
+            if (hasVelocitySample)
             {
                 characterOverallVelocity = new Vector3(characterVelocityVector.x, characterVelocityVector.y, characterVelocityVector.z).magnitude;
                 if (controllerType == ControllerTypes.ThreeDimensional)
@@ -491,7 +491,7 @@ namespace TelviRio
         public void GroundSlopeCheck()
         {
             Vector3 down = Vector3.down;
-            Debug.DrawRay(transform.position, down * transform.localScale.y * 1, Color.red);
+            Debug.DrawRay(transform.position, down * transform.localScale.y, Color.red);
             // The ray has no length limit, so groundAngle reflects whatever lies below at any
             // height; the scale only affects the drawn debug ray.
             if (Physics.Raycast(transform.position, down * transform.localScale.y, out groundHitInfo))
