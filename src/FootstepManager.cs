@@ -13,7 +13,7 @@ public class FootstepManager : MonoBehaviour
     public AudioSource leftFootstep;
     public AudioSource rightFootstep;
 
-    private int randomInt;
+    private int clipIndex;
 
     /// <summary>
     /// The footstepClips list must already exist, as an Inspector-serialized list does, or Add
@@ -60,9 +60,9 @@ public class FootstepManager : MonoBehaviour
             }
 
             // With an empty list, Range returns 0 and the indexing throws.
-            randomInt = Random.Range(0, footstepClips.Count);
+            clipIndex = Random.Range(0, footstepClips.Count);
 
-            leftFootstep = footstepClips[randomInt];
+            leftFootstep = footstepClips[clipIndex];
 
             leftFootstep.Play();
 
@@ -84,13 +84,13 @@ public class FootstepManager : MonoBehaviour
 
             // The right foot takes the clip after the left one, so the two feet never play the
             // same source in a row when there are two or more clips.
-            randomInt += 1;
-            if (randomInt > footstepClips.Count - 1)
+            clipIndex += 1;
+            if (clipIndex > footstepClips.Count - 1)
             {
-                randomInt = 0;
+                clipIndex = 0;
             }
 
-            rightFootstep = footstepClips[randomInt];
+            rightFootstep = footstepClips[clipIndex];
 
             rightFootstep.Play();
 

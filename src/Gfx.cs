@@ -44,8 +44,7 @@ public class Gfx : MonoBehaviour
                 }
                 else if (effect.GetComponent<Renderer>())
                 {
-                    Material mat = effect.GetComponent<Renderer>().material;
-                        mat.color = newColor;
+                    effect.GetComponent<Renderer>().material.color = newColor;
                 }
             }
         }

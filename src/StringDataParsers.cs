@@ -28,9 +28,7 @@ public class StringDataParsers
 
     public static string ParseFloat(float value)
     {
-        string a = value.ToString("0#");
-
-        return a;
+        return value.ToString("0#");
     }
 
     public static string FloatToString(float value)

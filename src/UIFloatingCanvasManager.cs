@@ -80,13 +80,13 @@ public class UIFloatingCanvasManager : MonoBehaviour
                 position.y = uiFloatingElementSize.y;
             }
 
-            var battleUITransform = Instantiate(
+            var floatingElement = Instantiate(
                 elementPrefab,
                 UIFloatingCanvasInstance.transform);
 
-            battleUITransform.GetComponent<RectTransform>().position = position;
+            floatingElement.GetComponent<RectTransform>().position = position;
 
-            battleUITransform.GetComponent<RectTransform>().localRotation = 
+            floatingElement.GetComponent<RectTransform>().localRotation = 
                 Quaternion.Euler(Vector3.zero);
         }
         else

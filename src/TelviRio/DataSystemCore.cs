@@ -328,9 +328,7 @@ namespace TelviRio
         public string saveDataPath {
             get
             {
-                string filePath;
-                filePath = Path.Combine(Application.persistentDataPath, saveDataName);  
-                return filePath;
+                return Path.Combine(Application.persistentDataPath, saveDataName);
             }
         }
 
@@ -348,7 +346,7 @@ namespace TelviRio
         /// <returns>The new data object.</returns>
         public virtual T GetNewDataObject()
         {
-            return (T)default;
+            return default;
         }
 
         /// <summary>
@@ -473,8 +471,7 @@ namespace TelviRio
                 var binForm = new BinaryFormatter();
                 memStream.Write(arrBytes, 0, arrBytes.Length);
                 memStream.Seek(0, SeekOrigin.Begin);
-                var obj = binForm.Deserialize(memStream);
-                return (T)obj;
+                return (T)binForm.Deserialize(memStream);
             }
         }
 

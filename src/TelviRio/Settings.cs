@@ -257,7 +257,7 @@ namespace TelviRio
             /** Resizes the device resolution by a set Screen Height while 
              * maintaining the ratio.
             */
-            public static void ResizeByHeight(int newScreenHeigh)
+            public static void ResizeByHeight(int newScreenHeight)
             {
                 Debug.Log("OldScreenWidth: " + (int)deviceScreenWidth +
                               "\nOldScreenHeight: " + (int)deviceScreenHeight);
@@ -265,14 +265,14 @@ namespace TelviRio
                 // Keeps the device aspect ratio, e.g. a 1920 by 1080 device resized to height 720
                 // gives a width of 1280.
                 float widthRatio = deviceScreenWidth / deviceScreenHeight;
-                float newScreenHeight = newScreenHeigh;
-                float newScreenWidth = newScreenHeight * widthRatio;
+                float screenHeight = newScreenHeight;
+                float newScreenWidth = screenHeight * widthRatio;
 
                 Debug.Log("NewScreenWidth: " + (int)newScreenWidth +
-                              "\nNewScreenHeight: " + (int)newScreenHeight);
+                              "\nNewScreenHeight: " + (int)screenHeight);
 
                 currentScreenWidth = newScreenWidth;
-                currentScreenHeight = newScreenHeight; 
+                currentScreenHeight = screenHeight; 
 
                 // Casting to int truncates, so an odd ratio can lose up to one pixel; the last
                 // argument requests fullscreen.
@@ -380,8 +380,7 @@ namespace TelviRio
             /// </summary>
             public static void Initialize()
             {
-                int quality = GetLevel();
-                QualitySettings.SetQualityLevel(quality);
+                QualitySettings.SetQualityLevel(GetLevel());
             }
 
             /* Sets the quality level of the game based on the index value. **/
