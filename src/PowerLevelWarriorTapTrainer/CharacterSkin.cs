@@ -41,12 +41,10 @@ namespace PowerLevelWarriorTapTrainer
         /// multiplier, truncated to long; e.g. 100 × 3 × 1.5 = 450.
         /// </summary>
         public long getPowerLevel { get {
-                long powerLevel = (long)(this.powerLevel * 
+                return (long)(powerLevel * 
                     GameManager.instance.dataManager.activeCharacter.levelUpSystem.level * 
-                    activeTransformation.powerLevelMultiplier);
-                return powerLevel; } }
+                    activeTransformation.powerLevelMultiplier); } }
         public long getBoostChance { get {
-                long boostChance = this.boostChance;
                 return boostChance; } }
 
         [Title("Status")] public Animator animator;

@@ -364,10 +364,8 @@ namespace PowerLevelWarriorTapTrainer
         {
             // Needs activeLocation to be set, e.g. a starting time of 15 plus a bonus of 5 gives
             // 20.
-            long time = GameManager.instance.dataConstants.startingTime +
+            return GameManager.instance.dataConstants.startingTime +
                        activeLocation.timeBonus;
-                       
-            return time;
         }
 
         /// <summary>
@@ -377,13 +375,11 @@ namespace PowerLevelWarriorTapTrainer
         public long GetStartingPowerLevelStat()
         {
             /*BonusStats + (BonusStats * PowerLevel * MultiplierUpgrade)*/
-            long powerLevel = (long)
+            return (long)
                 (activeCharacter.characterPrefab.getPowerLevel  + 
                 activeCharacter.characterPrefab.getPowerLevel * 
                 GameManager.instance.dataManager.playerData.powerLevel * 
                 GameManager.instance.dataConstants.multiplierUpgradePowerLevel);
-
-            return powerLevel;
         }
 
         public long GetPowerUpSpeedStat()
@@ -423,10 +419,8 @@ namespace PowerLevelWarriorTapTrainer
         public long GetBoostChanceStat()
         {
             // The upgrade level plus the character's own bonus chance, added with no cap.
-            long boostChance = playerData.boostChance +
+            return playerData.boostChance +
                        activeCharacter.characterPrefab.getBoostChance;
-                       
-            return boostChance;
         }
     }
 
@@ -443,9 +437,7 @@ namespace PowerLevelWarriorTapTrainer
 
         public override TelviRio.DataCollection GetNewDataObject()
         {
-            TelviRio.DataCollection newData = new TelviRio.DataCollection();
-
-            return newData;
+            return new TelviRio.DataCollection();
         }
     }
 

@@ -116,8 +116,7 @@ namespace PowerLevelWarriorTapTrainer
             uint maxShowGame = 5;
             bool allowAdd = false;
             bool allowDelete = true;
-            ISavedGameClient tempSavedClient = PlayGamesPlatform.Instance.SavedGame;
-            tempSavedClient.ShowSelectSavedGameUI("Select saved game",
+            PlayGamesPlatform.Instance.SavedGame.ShowSelectSavedGameUI("Select saved game",
                     maxShowGame,
                     allowAdd,
                     allowDelete,

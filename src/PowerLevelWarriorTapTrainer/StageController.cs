@@ -73,7 +73,7 @@ namespace PowerLevelWarriorTapTrainer
             powerlevel = startingPowerLevel;
             // The displayed value starts at the starting power so the counter doesn't sweep up
             // from zero.
-            scorePowerLevelLerp = (float)powerlevel;
+            scorePowerLevelLerp = powerlevel;
             expGain = 0;
 
             levelUpSystem = new LevelUpSystem(
@@ -88,23 +88,23 @@ namespace PowerLevelWarriorTapTrainer
             if (targetState == GameStates.Playing)
             {
                 // A boost tap multiplies both power gain and exp by 1.15.
-                bool getChanceBoost = DataCheckers.GetChance(
+                bool isBoosted = DataCheckers.GetChance(
                     (int)GameManager.instance.dataManager.GetBoostChanceStat(), 100);
 
                 // Gain is speed × (1 + level / maxLevel) × transformation multiplier; e.g. 10 × (1
                 // + 50/100) × 1.0 = 15, and a boost makes it 17.25, added as 17.
-                float powerUpGain = (float)powerUpSpeed * 
+                float powerUpGain = powerUpSpeed * 
                     (1.0f + (float)levelUpSystem.level / (float)GameManager.instance.dataConstants.maxLevel) * 
                     GameManager.instance.dataManager.activeCharacter.characterPrefab.activeTransformation.powerUpSpeedMultiplier;
 
-                if (getChanceBoost) { powerUpGain *= 1.15f; }
+                if (isBoosted) { powerUpGain *= 1.15f; }
 
                 powerlevel += (long)powerUpGain;  // This will marginally increase the power level for every tap according to the power up speed stat
 
                 float expGained = GameManager.instance.dataManager.GetLevelUpSpeedStat();
 
                 // Checking for critical tap
-                if (getChanceBoost) { expGained *= 1.15f; }
+                if (isBoosted) { expGained *= 1.15f; }
 
                 // Gaining exp
                 levelUpSystem.exp += (long)expGained;
@@ -122,7 +122,7 @@ namespace PowerLevelWarriorTapTrainer
                 // finger touched.
                 WorldPosition = cameraReference.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, cameraReference.nearClipPlane));
 
-                UIFloatingCanvasManager.instance.TriggerBattleDamage(WorldPosition, UIFloatingCanvasManager.instance.UIBattleTextPrefab, "+" + StringDataParsers.FormatByThousand((long)powerUpGain), getChanceBoost);
+                UIFloatingCanvasManager.instance.TriggerBattleDamage(WorldPosition, UIFloatingCanvasManager.instance.UIBattleTextPrefab, "+" + StringDataParsers.FormatByThousand((long)powerUpGain), isBoosted);
             }
         }
 
@@ -194,7 +194,7 @@ namespace PowerLevelWarriorTapTrainer
             scorePowerLevel = (long)(powerlevel * GameManager.instance.dataManager.activeCharacter.characterPrefab.activeTransformation.powerLevelMultiplier);
             // Eases the display value toward the score at a rate of 5 per second; it approaches
             // the score without ever quite reaching it.
-            scorePowerLevelLerp = Mathf.Lerp(scorePowerLevelLerp, (float)scorePowerLevel, 5f * Time.deltaTime);
+            scorePowerLevelLerp = Mathf.Lerp(scorePowerLevelLerp, scorePowerLevel, 5f * Time.deltaTime);
         }
 
         public void GamePlaying_Exit()

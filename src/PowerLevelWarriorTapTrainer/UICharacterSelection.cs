@@ -39,9 +39,8 @@ namespace PowerLevelWarriorTapTrainer
                     // Inactive database entries get no button.
                     if(unit.gameObject.activeSelf)
                     {
-                        UICharacterButton temp;
-                        temp = Instantiate(buttonPrefab, buttonListTransform);
-                        temp.Init(unit.GetComponent<Character>());
+                        UICharacterButton button = Instantiate(buttonPrefab, buttonListTransform);
+                        button.Init(unit.GetComponent<Character>());
                     }
                 }
             }
@@ -59,10 +58,7 @@ namespace PowerLevelWarriorTapTrainer
             {
                 foreach(Transform button in buttonListTransform)
                 {
-                    
-                    UICharacterButton temp;
-                    temp = button.GetComponent<UICharacterButton>();
-                    temp.RefreshUI();
+                    button.GetComponent<UICharacterButton>().RefreshUI();
                 }
             }
             else

@@ -75,9 +75,9 @@ namespace PowerLevelWarriorTapTrainer
         {
             level = GameManager.instance.stageController.levelUpSystem.level;
             scorePowerLevel = GameManager.instance.stageController.scorePowerLevel;
-            highscorePowerLevel = (float)GameManager.instance.dataManager.scoreData.highscore;
+            highscorePowerLevel = GameManager.instance.dataManager.scoreData.highscore;
             // AP takes the same value as level, so the currency earned equals the level reached.
-            AP = (float)GameManager.instance.stageController.levelUpSystem.level;
+            AP = GameManager.instance.stageController.levelUpSystem.level;
         }
 
         public void TriggerUIAnimation()
@@ -166,15 +166,15 @@ namespace PowerLevelWarriorTapTrainer
                             unlockables.SetActive(true);
                             int tempCount = 0;
                             // Names are joined with ", " and no comma comes before the first one.
-                            foreach(string temp in unlockedCharacterList)
+                            foreach(string characterName in unlockedCharacterList)
                             {
                                 if(tempCount == 0)
                                 {
-                                    textUnlockables.text = temp;
+                                    textUnlockables.text = characterName;
                                 }
                                 else
                                 {
-                                    textUnlockables.text += ", " + temp;
+                                    textUnlockables.text += ", " + characterName;
                                 }
                                 tempCount++;
                             }
@@ -210,13 +210,13 @@ namespace PowerLevelWarriorTapTrainer
             // The same AP is also added to the reward pool that rewarded-video buttons draw from.
             GameManager.instance.dataManager.rewardData.currency += (long)AP;
             Debug.LogError("Old Reward Currency Pool: " + GameManager.instance.dataManager.rewardData.currency);
-            long tempCurrency = (long)scorePowerLevel;
+            long remainingScore = (long)scorePowerLevel;
             // Every full 10,000,000 of score adds one rewardActionGain to the pool; for example, a
             // score of 25,000,000 adds it twice.
-            while (tempCurrency >= 10000000)
+            while (remainingScore >= 10000000)
             {
                 GameManager.instance.dataManager.rewardData.currency += GameManager.instance.dataConstants.rewardActionGain;
-                tempCurrency -= 10000000;
+                remainingScore -= 10000000;
                 Debug.LogError("New Reward Currency Pool: " + GameManager.instance.dataManager.rewardData.currency);
             }
             // Rewards are rebuilt before saving so the buttons match the new pool.

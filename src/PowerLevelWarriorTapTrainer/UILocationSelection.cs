@@ -63,8 +63,7 @@ namespace PowerLevelWarriorTapTrainer
             {
                 foreach (Transform button in buttonListTransform)
                 {
-                    UILocationButton tempButton = button.GetComponent<UILocationButton>();
-                    tempButton.RefreshUI();
+                    button.GetComponent<UILocationButton>().RefreshUI();
                 }
             }
             else

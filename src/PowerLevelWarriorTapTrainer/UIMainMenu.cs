@@ -51,13 +51,13 @@ namespace PowerLevelWarriorTapTrainer
             UIBasicFunctionsGlobal.QuitApplication();
         }
 
-        public void ButtonHighscores(GameObject UILogin)
+        public void ButtonHighscores(GameObject loginWindowPrefab)
         {
             // Not connected opens a login window instead; the leaderboard is shown only once
             // connected.
             if (GooglePlay.isConnected == false)
             {
-                Instantiate(UILogin);
+                Instantiate(loginWindowPrefab);
                 Debug.Log("Window Opened");
             }
             else
