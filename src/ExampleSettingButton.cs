@@ -15,7 +15,7 @@ public class ExampleSettingButton : MonoBehaviour
 
     [Title("Button Setup")]
     private bool hasDefaultColor;
-    private Color defaulColor;
+    private Color defaultColor;
     public Color selectedColor;
     public Text buttonTitle;
 
@@ -32,7 +32,7 @@ public class ExampleSettingButton : MonoBehaviour
         // Captures the Image's color on the first call, before any recolor, so deselecting
         // restores it. An Image must be on this object.
         if (!hasDefaultColor) {
-            defaulColor = GetComponent<Image>().color;
+            defaultColor = GetComponent<Image>().color;
             hasDefaultColor = true;
         }
 
@@ -40,7 +40,7 @@ public class ExampleSettingButton : MonoBehaviour
             GetComponent<Image>().color = selectedColor;
 
         } else{
-            GetComponent<Image>().color = defaulColor;
+            GetComponent<Image>().color = defaultColor;
         }
 
     }

@@ -18,7 +18,7 @@ public class LevelUpSystem
     long constLevelCap = 99;
     long constExpToLevelUp = 10;
     float constExpToLevelExponent = 3.25f;
-    float constExpToLevelMutliplier = 3.25f;
+    float constExpToLevelMultiplier = 3.25f;
 
     public LevelUpSystem()
     {
@@ -34,7 +34,7 @@ public class LevelUpSystem
         constLevelCap = newLevelCap;
         constExpToLevelUp = newExpToLevelUpConstant;
         constExpToLevelExponent = newExpToLevelUpExponent;
-        constExpToLevelMutliplier = newExpToLevelUpMultiplier;
+        constExpToLevelMultiplier = newExpToLevelUpMultiplier;
 
         level = 1;
         RefreshCurrentLevel();
@@ -64,10 +64,10 @@ public class LevelUpSystem
     void RefreshExpToLevelUp()
     {
         long baseExpToLevelUp = constExpToLevelUp;
-        float exptoLevelUpExponent = constExpToLevelExponent;
-        float expToLevelUpMultiplier = constExpToLevelMutliplier;
+        float expToLevelUpExponent = constExpToLevelExponent;
+        float expToLevelUpMultiplier = constExpToLevelMultiplier;
 
-        long exponentExpToLevelUp = (long)(Mathf.Pow(level - 1, exptoLevelUpExponent) * expToLevelUpMultiplier);
+        long exponentExpToLevelUp = (long)(Mathf.Pow(level - 1, expToLevelUpExponent) * expToLevelUpMultiplier);
 
         expToLevelUp = baseExpToLevelUp + exponentExpToLevelUp;
     }

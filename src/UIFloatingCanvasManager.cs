@@ -100,7 +100,7 @@ public class UIFloatingCanvasManager : MonoBehaviour
     /// carries these values; if a prefab is passed, the prefab itself is changed.
     /// </summary>
     public void TriggerBattleDamage(
-        Vector3 originPostion,
+        Vector3 originPosition,
         UIFloatingText UIElement,
         string text, 
         bool isCrit)
@@ -110,7 +110,7 @@ public class UIFloatingCanvasManager : MonoBehaviour
             UIElement.textField.text = text;
             UIElement.isCrit = isCrit;
 
-            CreateUIFloatingElement(originPostion, UIElement.gameObject);
+            CreateUIFloatingElement(originPosition, UIElement.gameObject);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace PowerLevelWarriorTapTrainer
         private string screenRes;
         private string clientID;
         public string propertyID, bundleID, appName, appVersion;
-        private string currentScreneName;
+        private string currentSceneName;
         private string trackingInfo;
 
         private void Start()

@@ -22,7 +22,7 @@ namespace TelviRio
         public string appName;
         public string appVersion;
 
-        string currentScreneName;
+        string currentSceneName;
         string trackingInfo;
 
         private void Awake()
@@ -67,9 +67,9 @@ namespace TelviRio
         public virtual void AnalyticsUpdate()
         {
           // Only remembers the active scene name; nothing is sent from here.
-          if(currentScreneName != SceneManager.GetActiveScene().name)
+          if(currentSceneName != SceneManager.GetActiveScene().name)
           {
-                currentScreneName = SceneManager.GetActiveScene().name;
+                currentSceneName = SceneManager.GetActiveScene().name;
           }
         }
 

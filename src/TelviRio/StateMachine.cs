@@ -47,7 +47,7 @@ namespace TelviRio
     public class SMStateData<T>
     {
         public Dictionary<CharacterStates, SMState<T>> stateList = new Dictionary<CharacterStates, SMState<T>>();
-        bool showDebugWarrnings;
+        bool showDebugWarnings;
 
         /// <summary>
         /// The owner argument is not stored, and stateList starts empty.
