@@ -16,7 +16,7 @@ using Cams = PowerLevelWarriorTapTrainer.CameraSystem;
 
 namespace Tests;
 
-// Jobs 1-3, 9, 14-16 played as a player does, then the rules they rest on.
+// Start-up, a round, the tally, saved progress, the menu links, the overlay and analytics played as a player does, then the rules they rest on.
 public class GameFlowTests
 {
     static GameManager Game => GameManager.instance;

@@ -8,7 +8,7 @@ using static Tests.GameDriver;
 
 namespace Tests;
 
-/// <summary>Jobs 4-8 and 10-13 played from the start, then the rules they rest on.</summary>
+/// <summary>The shop, settings, reward videos, highscores, cloud saves and sharing played from the start, then the rules they rest on.</summary>
 public class GameShopTests
 {
     static DataManager Data => GameManager.instance.dataManager;
@@ -275,7 +275,7 @@ public class GameShopTests
         Assert.EndsWith("Unlocked: Unlocked | [Select]", Row("Sharo (PLW3)"));
     }
 
-    // ---- The rules the jobs rest on ----
+    // ---- The rules they rest on ----
 
     [Fact]
     public void UpgradeCost_FromLevelUpToTheRowsMax()

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The kit (jobs 17 to 23) as a game built on it calls it, then the rules the jobs rest on.</summary>
+    /// <summary>The kit as a game built on it calls it, then the rules it rests on.</summary>
     public class KitTests
     {
         [Fact]
